@@ -1,0 +1,36 @@
+using UnityEngine;
+
+public class MenuSwitchingScript : MonoBehaviour {
+	public GameObject[] shopPartsEnable;
+	public GameObject[] mainScreenPartsEnable;
+	public GameObject[] garagePartsEnable;
+	// Use this for initialization
+	void Start () {
+		OpenMain ();
+	}
+	public void OpenShop(){
+	}
+	public void OpenMain(){
+		// Moves the tutorial arrow from the open-play step to the play step under the main screen.
+		if (PlayerPrefs.GetString ("TutArrowStage") == "openPlay") {
+			TutArrowScript.instance.transform.SetParent (mainScreenPartsEnable [0].transform);
+			PlayerPrefs.SetString ("TutArrowStage", "play");
+			TutArrowScript.instance.UpdateArrow ();
+		}
+		DisableParts (shopPartsEnable);
+		DisableParts (garagePartsEnable);
+		EnableParts (mainScreenPartsEnable);
+	}
+	public void OpenGarage(){
+	}
+	void DisableParts(GameObject[] parts){
+		foreach(var part in parts){
+			part.SetActive (false);
+		}
+	}
+	void EnableParts(GameObject[] parts){
+		foreach(var part in parts){
+			part.SetActive (true);
+		}
+	}
+}
