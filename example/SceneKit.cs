@@ -1,0 +1,38 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// Plain builders for the objects that the scenes are made of.
+/// </summary>
+public static class SceneKit
+{
+    public static GameObject Obj(string name, Transform parent = null, params System.Type[] components)
+    {
+        GameObject go = new GameObject(name, components);
+        go.transform.SetParent(parent, false);
+        return go;
+    }
+
+    public static GameObject Ui(string name, Transform parent)
+    {
+        return Obj(name, parent, typeof(RectTransform));
+    }
+
+    public static Text Label(string name, Transform parent, string text = "")
+    {
+        Text label = Ui(name, parent).AddComponent<Text>();
+        label.text = text;
+        return label;
+    }
+
+    public static Button Button(string name, Transform parent, UnityAction onClick, string caption = "")
+    {
+        GameObject go = Ui(name, parent);
+        go.AddComponent<Image>();
+        Button button = go.AddComponent<Button>();
+        button.onClick.AddListener(onClick);
+        Label(name + "Text", go.transform, caption);
+        return button;
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// The scenes, built in code from the game's classes as the engine would load them.
+/// </summary>
+public static class Scenes
+{
+    public static void Register()
+    {
+        Engine.RegisterScene("cheats", CheatsScene.Build);
+    }
+}

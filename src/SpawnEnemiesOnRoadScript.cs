@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class SpawnEnemiesOnRoadScript : MonoBehaviour
+{
+    [HideInInspector]
+    public bool spawnEnemies = true;
+}

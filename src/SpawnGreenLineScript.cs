@@ -1,0 +1,8 @@
+using UnityEngine;
+
+public class SpawnGreenLineScript : MonoBehaviour
+{
+    public void SpawnLine(int line)
+    {
+    }
+}

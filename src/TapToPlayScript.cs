@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class TapToPlayScript : MonoBehaviour
+{
+    public static TapToPlayScript instance;
+
+    void Awake()
+    {
+        if (instance == null)
+        {
+            instance = this;
+        }
+    }
+
+    public void EnableWinMenu()
+    {
+        EnableWinMenu(true);
+    }
+
+    public void EnableWinMenu(bool enable)
+    {
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class UIPowerupScript : MonoBehaviour
+{
+    public void AddDuration(float duration)
+    {
+    }
+
+    public void SetImage(Sprite image)
+    {
+    }
+}

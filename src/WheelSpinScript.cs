@@ -1,0 +1,6 @@
+using UnityEngine;
+
+public class WheelSpinScript : MonoBehaviour
+{
+    public float mySpeed;
+}

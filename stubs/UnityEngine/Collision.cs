@@ -1,0 +1,15 @@
+// Stand-in for the Unity engine's Collision: what a solid contact hit.
+namespace UnityEngine
+{
+    public class Collision
+    {
+        public Collider collider { get; internal set; }
+        public Rigidbody rigidbody { get; internal set; }
+        public GameObject gameObject { get; internal set; }
+
+        public Transform transform
+        {
+            get { return gameObject.transform; }
+        }
+    }
+}

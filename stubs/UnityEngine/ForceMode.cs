@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine's ForceMode.
+namespace UnityEngine
+{
+    public enum ForceMode
+    {
+        Force,
+        Impulse
+    }
+}

@@ -1,0 +1,11 @@
+// Stand-in for the Unity engine's RaycastHit.
+namespace UnityEngine
+{
+    public struct RaycastHit
+    {
+        public Vector3 point { get; internal set; }
+        public float distance { get; internal set; }
+        public Collider collider { get; internal set; }
+        public Transform transform { get; internal set; }
+    }
+}

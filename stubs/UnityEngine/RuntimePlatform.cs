@@ -1,0 +1,9 @@
+// Stand-in for the Unity engine's RuntimePlatform.
+namespace UnityEngine
+{
+    public enum RuntimePlatform
+    {
+        LinuxPlayer,
+        Android
+    }
+}
