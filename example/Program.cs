@@ -5,6 +5,7 @@ public static class Program
     public static void Main()
     {
         Host host = new Host();
+        host.Run("load menuNew");
         string line;
         while (!host.Quit && (line = Console.ReadLine()) != null)
         {

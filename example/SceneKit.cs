@@ -35,4 +35,25 @@ public static class SceneKit
         Label(name + "Text", go.transform, caption);
         return button;
     }
+
+    public static GameObject Camera(string name)
+    {
+        GameObject camera = Obj(name, null, typeof(Camera));
+        camera.tag = "MainCamera";
+        return camera;
+    }
+
+    public static GameObject Blacker(Transform parent)
+    {
+        GameObject blacker = Ui("Blacker", parent);
+        blacker.AddComponent<Animator>().AddClipEvent("changeLevel", "FinallyLoadLevel", 0.5f);
+        blacker.AddComponent<LevelChangerScript>();
+        return blacker;
+    }
+
+    public static GameObject Hidden(GameObject go)
+    {
+        go.SetActive(false);
+        return go;
+    }
 }

@@ -8,5 +8,7 @@ public static class Scenes
     public static void Register()
     {
         Engine.RegisterScene("cheats", CheatsScene.Build);
+        Engine.RegisterScene("menuNew", MenuScene.Build);
+        Engine.RegisterScene("menu", MenuScene.Build);
     }
 }

@@ -6,9 +6,16 @@ public class MenuSwitchingScript : MonoBehaviour {
 	public GameObject[] garagePartsEnable;
 	// Use this for initialization
 	void Start () {
-		OpenMain ();
+		if (PlayerPrefs.GetString ("MenuSwitch") == "garage") {
+			OpenGarage ();
+		} else {
+			OpenMain ();
+		}
 	}
 	public void OpenShop(){
+		DisableParts (mainScreenPartsEnable);
+		DisableParts (garagePartsEnable);
+		EnableParts (shopPartsEnable);
 	}
 	public void OpenMain(){
 		// Moves the tutorial arrow from the open-play step to the play step under the main screen.
@@ -22,6 +29,9 @@ public class MenuSwitchingScript : MonoBehaviour {
 		EnableParts (mainScreenPartsEnable);
 	}
 	public void OpenGarage(){
+		DisableParts (mainScreenPartsEnable);
+		DisableParts (shopPartsEnable);
+		EnableParts (garagePartsEnable);
 	}
 	void DisableParts(GameObject[] parts){
 		foreach(var part in parts){

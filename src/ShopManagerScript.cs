@@ -258,11 +258,11 @@ public class ShopManagerScript : MonoBehaviour {
 
             if (selectedCar != nowCar)
             {
-                paintCarButton.transform.GetComponentInChildren<Text>().text = "SELECT";
+                paintCarButton.transform.GetComponentInChildren<Text>(true).text = "SELECT";
             }
             else
             {
-                paintCarButton.transform.GetComponentInChildren<Text>().text = "PAINT";
+                paintCarButton.transform.GetComponentInChildren<Text>(true).text = "PAINT";
             }
         }
         if (buyCarButton) // if !unlocked
@@ -274,7 +274,7 @@ public class ShopManagerScript : MonoBehaviour {
             }
             buyCarButton.gameObject.SetActive(b);
 
-            buyCarButton.GetComponentInChildren<Text>().text = cars[nowCar].carCost.ToString();
+            buyCarButton.GetComponentInChildren<Text>(true).text = cars[nowCar].carCost.ToString();
             buyCarButton.interactable = cars[nowCar].carCost <= PlayerPrefs.GetInt("Coins");
         }
 
@@ -375,7 +375,12 @@ public class ShopManagerScript : MonoBehaviour {
 
     void SaveCarValues()
     {
-        
+        int carId = PlayerPrefs.GetInt("CarSelected");
+        PlayerPrefs.SetFloat("CarStatsMaxSpeed", GetValue(carId, "max speed"));
+        PlayerPrefs.SetFloat("CarStatsBattery", GetValue(carId, "battery"));
+        PlayerPrefs.SetFloat("CarStatsRecuperation", GetValue(carId, "recuperation"));
+        PlayerPrefs.SetFloat("CarStatsInsaneMode", GetValue(carId, "insane mode"));
+        PlayerPrefs.SetFloat("CarStatsLineChangeSpeed", GetValue(carId, "line change speed"));
     }
 
     public string GetCarName(int carId)
@@ -399,19 +404,19 @@ public class ShopManagerScript : MonoBehaviour {
 
         if (name == "battery")
         {
-            return cars[carId].battery[GetLevel(-1, name)];
+            return cars[carId].battery[GetLevel(carId, name)];
         }
 
         if (name == "max speed")
         {
-            return cars[carId].maxSpeed[GetLevel(-1, name)];
+            return cars[carId].maxSpeed[GetLevel(carId, name)];
         }
 
         if (name == "recuperation")
         {
             // The on/off upgrades return -1 until they are bought. The item row displays -1 as
             // "NOT ACTIVE".
-            if (GetLevel(-1, name) < 1)
+            if (GetLevel(carId, name) < 1)
             {
                 return -1;
             }
@@ -421,7 +426,7 @@ public class ShopManagerScript : MonoBehaviour {
 
         if (name == "insane mode")
         {
-            if (GetLevel(-1, name) < 1)
+            if (GetLevel(carId, name) < 1)
             {
                 return -1;
             }
@@ -516,8 +521,7 @@ public class ShopManagerScript : MonoBehaviour {
 
         if (name == "battery")
         {
-            // An upgrade that has never been bought reads as level 0. The level is always read for
-            // the shown car, even when a different car ID is passed in.
+            // An upgrade that has never been bought reads as level 0.
             return PlayerPrefs.GetInt("ShopLevel" + name + carId, 0);
         }
 

@@ -28,5 +28,9 @@ public class CheatsTests
         Assert.Equal("123.4K", d.Text("Gems"));
         d.Do("type CheatInput coins1234567", "click Submit", "wait 0.1");
         Assert.Equal("1.2M", d.Text("Coins"));
+        d.Do("type CheatInput rank7", "click Submit", "click Menu", "wait 0.1");
+        Assert.Equal("1.2M", d.Text("Coins"));
+        Assert.Equal("123.4K", d.Text("Gems"));
+        Assert.Equal("7", d.Text("Rank"));
     }
 }

@@ -22,11 +22,11 @@ public class HostDriver
         Dictionary<string, string> screen = new Dictionary<string, string>();
         foreach (string line in Host.Run("show").Split('\n'))
         {
-            int split = line.IndexOf(": ");
+            int split = line.StartsWith("[") ? line.IndexOf("] ") + 1 : line.IndexOf(": ");
             string key = split < 0 ? line.Trim() : line.Substring(0, split);
             if (!screen.ContainsKey(key))
             {
-                screen[key] = split < 0 ? string.Empty : line.Substring(split + 2).TrimEnd('\r');
+                screen[key] = split < 0 ? string.Empty : line.Substring(split + (line.StartsWith("[") ? 1 : 2)).TrimEnd('\r');
             }
         }
         return screen;

@@ -16,7 +16,14 @@ namespace UnityEngine.Events
         {
             foreach (UnityAction call in listeners.ToArray())
             {
-                call();
+                try
+                {
+                    call();
+                }
+                catch (System.Exception e)
+                {
+                    Debug.LogError(e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
+                }
             }
         }
     }
