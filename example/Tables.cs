@@ -63,4 +63,29 @@ public static class Tables
         greenLights.durationSec = new[] { 6f, 8f, 10f };
         greenLights.carSiren = new[] { false, false, true };
     }
+
+    public static List<LevelStats> Levels()
+    {
+        List<LevelStats> levels = new List<LevelStats>();
+        float[] scoreMultipliers = { 1f, 1f, 1.5f, 2f, 2.5f };
+        float[] enemyCounts = { 0.5f, 1f, 1f, 1.5f, 2f };
+        float[] enemySpeeds = { 1f, 1f, 1.1f, 1.2f, 1.3f };
+        float[] undestroyable = { 0f, 0f, 0.1f, 0.2f, 0.3f };
+        for (int i = 0; i < scoreMultipliers.Length; i++)
+        {
+            levels.Add(new LevelStats { LevelDistance = 300f, ScoreMultiplier = scoreMultipliers[i], EnemyCountMultiplier = enemyCounts[i], EnemySpeedMultiplier = enemySpeeds[i], UndestroyableEnemyPercent = undestroyable[i] });
+        }
+        return levels;
+    }
+
+    public static List<Level> Ranks()
+    {
+        return new List<Level>
+        {
+            new Level { Name = "Learner", Meters = 250, Rewards = new List<Reward> { new Reward { Name = "Gems", Amount = 5 } }, Unlocks = new List<Unlock> { new Unlock { Text = "Shield" } } },
+            new Level { Name = "Driver", Meters = 600, Rewards = new List<Reward> { new Reward { Name = "Gems", Amount = 10 }, new Reward { Name = "Coins", Amount = 100 } }, Unlocks = new List<Unlock> { new Unlock { Text = "Battery" } } },
+            new Level { Name = "Racer", Meters = 1200, Rewards = new List<Reward> { new Reward { Name = "Gems", Amount = 20 } }, Unlocks = new List<Unlock> { new Unlock { Text = "Magnet" } } },
+            new Level { Name = "Legend", Meters = 2500, Rewards = new List<Reward> { new Reward { Name = "Gems", Amount = 50 } }, Unlocks = new List<Unlock>() },
+        };
+    }
 }

@@ -870,6 +870,25 @@ public class DriveScript : MonoBehaviour
     }
     public void ManageOtherUI()
     {
+        ManageEnergy();
+        ManageNotDriving();
+        if (gameOver)
+        {
+            return;
+        }
+        int kmh = (int)(nowSpeed * 3.6f * scoreMultiplier);
+        carSpeedText.text = kmh.ToString() + "\nkm/h";
+        speedTextAboveCarText.text = kmh.ToString() + "\nkm/h";
+        carSpeedBarImg.fillAmount = Mathf.Lerp(0, maxPedalBarValue, nowSpeed / totalMaxSpeed);
+        carPedalImg.fillAmount = Mathf.Lerp(0, maxPedalBarValue, pedalPercent);
+        if (enablingTextAboveCar)
+        {
+            speedTextAboveCar.SetActive(true);
+        }
+        else if (disablingTextAboveCar)
+        {
+            speedTextAboveCar.SetActive(false);
+        }
     }
     public void ManageNotDriving()
     {
@@ -993,6 +1012,7 @@ public class DriveScript : MonoBehaviour
         else if (other.CompareTag("ConstructionArea"))
         {
             isInConstruction = true;
+            outsideSpeedMultiplier = constructionCarPerformance;
             anim.SetBool("construction", true);
             leftLightMesh.enabled = true;
             rightLightMesh.enabled = true;
@@ -1073,6 +1093,7 @@ public class DriveScript : MonoBehaviour
         else if (other.CompareTag("ConstructionArea"))
         {
             isInConstruction = false;
+            outsideSpeedMultiplier = 1f;
             anim.SetBool("construction", false);
             leftLightMesh.enabled = false;
             rightLightMesh.enabled = false;
@@ -1269,15 +1290,49 @@ public class DriveScript : MonoBehaviour
     }
     public void SwipedRight()
     {
+        if (line < lineCount - 1)
+        {
+            line++;
+        }
+        touchLine = line;
     }
     public void SwipedLeft()
     {
+        if (line > 0)
+        {
+            line--;
+        }
+        touchLine = line;
     }
     public void SwipedUp()
     {
+        // Insane mode is a timed nitro; StartNitro(1) would never end.
+        if (!allowInstantPedal || !startedDriving)
+        {
+            return;
+        }
+        hasUsedTurbo = true;
+        StartNitro(0.5f);
     }
     public void SwipedDown()
     {
+        if (!startedDriving)
+        {
+            return;
+        }
+        hasUsedBraking = true;
+        slowingDown = true;
+        pedalUp = false;
+        // brakingStrength is in km/h taken off at once; the harder type also drops the pedal.
+        nowSpeed = Mathf.Max(0f, nowSpeed - brakingStrength / 3.6f);
+        if (harderBrakingType)
+        {
+            pedalPercent = 0f;
+            accelerationNow = 0f;
+        }
+        GetComponent<PathDrawerScript>().drawPath = true;
+        leftLightMesh.enabled = true;
+        rightLightMesh.enabled = true;
     }
     public void Tap()
     {

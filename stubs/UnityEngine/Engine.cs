@@ -31,9 +31,9 @@ namespace UnityEngine
             scenes[name] = build;
         }
 
-        public static GameObject Prefab(string name)
+        public static GameObject Prefab(string name, params Type[] components)
         {
-            GameObject go = new GameObject(name);
+            GameObject go = new GameObject(name, components);
             go.asset = true;
             roots.Remove(go);
             return go;
@@ -396,7 +396,7 @@ namespace UnityEngine
             }
             catch (TargetInvocationException e)
             {
-                Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " in " + b.GetType().Name + "." + m.Name + "\n" + e.InnerException.StackTrace);
+                Debug.LogError(e.InnerException.GetType().Name + ": " + e.InnerException.Message + " in " + b.GetType().Name + "." + m.Name + " " + e.InnerException.StackTrace?.Split('\n')[0].Trim());
                 return null;
             }
         }

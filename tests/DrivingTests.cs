@@ -1,0 +1,85 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class DrivingTests
+{
+    [Fact]
+    public void J01_StartARun()
+    {
+        HostDriver d = new HostDriver();
+        PlayerPrefs.SetInt("Level", 1);
+        d.Do("load default", "press UpArrow", "wait 1", "release UpArrow");
+        Assert.Equal(0f, d.Car.transform.position.x);
+        Assert.Equal("TAP TO PLAY", d.Text("TapToPlayText"));
+
+        d.Do("click TapToPlay");
+        Assert.Null(d.Text("TapToPlayText"));
+        d.Drive(3f);
+        Assert.True(d.Car.pedalUp);
+        Assert.True(d.Kmh > 10f);
+        Assert.Equal((int)d.Kmh + "\\nkm/h", d.Text("Kmh"));
+        Assert.Equal((int)-d.Car.transform.position.x + " m", d.Text("Meters"));
+        d.Drive(4f);
+        Assert.True(int.Parse(d.Text("Score")) > 0);
+
+        Assert.True(d.Until(() => GameManagerScript.instance.GetGroundType(d.Car.transform.position) == "Road", 10f));
+        float speed = d.Kmh;
+        d.Do("wait 1");
+        Assert.False(d.Car.pedalUp);
+        Assert.True(d.Kmh < speed);
+        HostDriver.NoErrors();
+    }
+
+    [Fact]
+    public void J02_Steer()
+    {
+        HostDriver d = new HostDriver().Run();
+        int line = d.Car.line;
+        d.Do("press LeftArrow", "wait 1", "release LeftArrow");
+        Assert.Equal(line - 1, d.Car.line);
+        Assert.Equal(GameManagerScript.instance.GetLineZ(line - 1), d.Car.transform.position.z, 1);
+        for (int i = 0; i < 4; i++)
+        {
+            d.Do("press RightArrow", "wait 0.5", "release RightArrow");
+        }
+        Assert.Equal(3, d.Car.line);
+        d.Do("wait 1");
+        Assert.Equal(5.25f, d.Car.transform.position.z, 1);
+        Assert.False(d.Car.gameOver);
+
+        d.Drive(4f);
+        Transform oil = GameObject.FindGameObjectWithTag("Oil").transform;
+        oil.position = d.Car.transform.position + new Vector3(-1f, 0f, 0f);
+        Assert.True(d.Until(() => d.Car.transform.position.x + 2f < oil.position.x - 1f, 2f));
+        d.Do("press LeftArrow", "wait 0.1", "release LeftArrow");
+        Assert.True(d.Car.onOil);
+        Assert.Contains("Enabling", Engine.Log);
+        d.Do("wait 1", "click NoThanks", "wait 0.1");
+        Assert.True(d.Car.gameOver);
+        Assert.Equal("Stay on the road.", d.Text("CauseOfDeath"));
+        HostDriver.NoErrors();
+    }
+
+    [Fact]
+    public void J03_BrakeAndInsaneMode()
+    {
+        HostDriver d = new HostDriver().Run();
+        d.Drive(3f);
+        float speed = d.Kmh;
+        d.Do("press DownArrow", "wait 0.016", "release DownArrow");
+        Assert.True(d.Kmh < speed - 10f);
+        Assert.True(d.Car.leftLightMesh.enabled && d.Car.rightLightMesh.enabled);
+        Assert.True(d.Car.GetComponent<PathDrawerScript>().drawPath);
+        d.Do("press RightShift", "wait 0.1", "release RightShift");
+        Assert.False(d.Car.instantPedal);
+
+        PlayerPrefs.SetFloat("CarStatsInsaneMode", 0.5f);
+        d.Run().Drive(1f);
+        d.Do("press RightShift", "wait 0.1", "release RightShift");
+        Assert.True(d.Car.instantPedal);
+        d.Do("wait 3");
+        Assert.False(d.Car.instantPedal);
+        HostDriver.NoErrors();
+    }
+}
