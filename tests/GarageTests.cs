@@ -59,7 +59,13 @@ public class GarageTests
         Assert.Equal(200, PlayerPrefs.GetInt("Coins"));
         Assert.Equal(0, PlayerPrefs.GetInt("CarSelected"));
 
-        d.Do("click ResetShop", "wait 0.1");
+        d.Do("load default");
+        Assert.Equal(70f, d.Car.carMaxSpeed);
+        Assert.Equal(40f, d.Car.maxEnergy);
+        Assert.True(d.Car.allowInstantPedal);
+        Assert.False(d.Car.allowRecuperation);
+
+        d.Do("load menuNew", "click OpenGarage", "wait 0.1", "click ResetShop", "wait 0.1");
         Assert.Equal("0", d.Text("Coins"));
         Assert.False(PlayerPrefs.HasKey("CarSelected"));
         Assert.False(PlayerPrefs.HasKey("ShopLevelbattery0"));
