@@ -135,7 +135,7 @@ public static class GameplayScene
         ds.maxEnergy = 30f;
         ds.myEnergy = 1000f;
         ds.energyLossAtFullSpeed = 1f;
-        ds.greenAreaAdd = 0.2f;
+        ds.greenAreaAdd = 0.4f;
         ds.maxPedalBarValue = 1f;
         ds.maxRecupBarValue = 1f;
         ds.checkpointTimeIn = 0.5f;
@@ -176,7 +176,7 @@ public static class GameplayScene
         box.center = new Vector3(0f, 0.7f, 0f);
         box.size = new Vector3(2f, 1.4f, 4f);
         CrashCarScript script = crash.AddComponent<CrashCarScript>();
-        script.speed = 15f;
+        script.speed = 5f;
         script.defRot = new Vector3(0f, 270f, 0f);
         return crash;
     }
@@ -349,7 +349,10 @@ public static class GameplayScene
         ground.size = new Vector3(BlockLength, 1f, 16f);
         block.AddComponent<BlokInfoScript>().length = BlockLength;
         Trigger(Obj("RoadEnter", block.transform), "RoadEnterTrigger", new Vector3(0.5f, 4f, 16f));
-        block.AddComponent<SpawnEnemiesOnRoadScript>().spawnEnemies = enemies;
+        SpawnEnemiesOnRoadScript spawner = block.AddComponent<SpawnEnemiesOnRoadScript>();
+        spawner.spawnEnemies = enemies;
+        spawner.enemyCount = 1;
+        spawner.enemies = new[] { EnemyCar("Van", 5f, 7f), EnemyCar("Hatch", 6f, 8f) };
         if (green)
         {
             block.AddComponent<SpawnGreenLineScript>().greenLinePrefab = GreenLane();
@@ -363,6 +366,31 @@ public static class GameplayScene
         construction.maxLength = 20f;
         construction.lengthDivider = 1f;
         return block;
+    }
+
+    static GameObject EnemyCar(string name, float minSpeed, float maxSpeed)
+    {
+        GameObject car = Engine.Prefab(name, typeof(Rigidbody));
+        car.tag = "EnemyCar";
+        car.layer = CarLayer;
+        Rigidbody rb = car.GetComponent<Rigidbody>();
+        rb.isKinematic = true;
+        rb.useGravity = false;
+        rb.mass = 1000f;
+        BoxCollider body = car.AddComponent<BoxCollider>();
+        body.center = new Vector3(0f, 0.7f, 0f);
+        body.size = new Vector3(2f, 1.4f, 4f);
+        EnemyCarScript script = car.AddComponent<EnemyCarScript>();
+        script.minSpeed = minSpeed;
+        script.maxSpeed = maxSpeed;
+        script.changeLineSpeed = 3f;
+        script.avoidCarsOffset = 2.5f;
+        script.avoidCarsDistance = 8f;
+        script.carDetectionLength = 5f;
+        car.AddComponent<DisableBehindPlayerScript>().metersBehindPlayer = 60f;
+        Trigger(Obj("CarDetector", car.transform, typeof(CarDetectorScript)), "Untagged", new Vector3(2f, 1f, 1f));
+        Obj(name + "Wheel", car.transform, typeof(WheelSpinScript));
+        return car;
     }
 
     static BoxCollider Trigger(GameObject go, string tag, Vector3 size)

@@ -49,15 +49,27 @@ public class HostDriver
     }
 
     /// <summary>
-    /// A run as a player starts it: rank 1 from the menu's first launch, the default scene, the tap.
+    /// A run: the default scene and the tap. With no saved Level it is the first level, which has
+    /// no traffic.
     /// </summary>
     public HostDriver Run()
     {
-        if (!PlayerPrefs.HasKey("Level"))
-        {
-            PlayerPrefs.SetInt("Level", 1);
-        }
         Do("load default", "click TapToPlay");
+        return this;
+    }
+
+    /// <summary>
+    /// A run where the car stands still: before the tap it moves off the start's green lane.
+    /// </summary>
+    public HostDriver RunStandingStill()
+    {
+        Do("load default");
+        int lane = UnityEngine.Object.FindObjectsOfType<GreenLineScript>().Single(g => g.transform.position.x == 0f).myLine;
+        if (lane == Car.line)
+        {
+            Do(lane > 0 ? "press LeftArrow" : "press RightArrow", "wait 0.5", "release LeftArrow", "release RightArrow");
+        }
+        Do("click TapToPlay");
         return this;
     }
 
@@ -82,6 +94,20 @@ public class HostDriver
                 Do("release " + key);
             }
         }
+    }
+
+    /// <summary>
+    /// Puts a car of the traffic just ahead of the player, in its lane, crawling.
+    /// </summary>
+    public EnemyCarScript SlowCarAhead(bool undestroyable = false)
+    {
+        EnemyCarScript car = UnityEngine.Object.FindObjectsOfType<EnemyCarScript>().OrderBy(e => e.transform.position.x).Last(e => e.transform.position.x < Car.transform.position.x - 10f);
+        car.transform.position = Car.transform.position + new Vector3(-6f, 0f, 0f);
+        car.line = Car.line;
+        car.LineChanged();
+        car.undestroyableCar = undestroyable;
+        car.maxSpeed = 1f;
+        return car;
     }
 
     public bool Until(Func<bool> condition, float seconds)

@@ -55,21 +55,21 @@ public class WorldTests
     [Fact]
     public void J16_Camera()
     {
-        HostDriver d = new HostDriver().Run();
+        HostDriver d = new HostDriver().RunStandingStill();
         Material grey = Camera.main.GetComponent<CameraEffectsScript>().blackAndWhiteMat;
         d.Do("wait 3");
         Assert.True(grey.GetFloat("_EffectAmount") > 0.1f);
         Assert.DoesNotContain("Vibrate", Engine.Log);
-        d.Do("wait 1.5");
+        d.Do("wait 3");
         Assert.Equal("You had a crash.", d.Car.causeOfDeath);
         Assert.Contains("Vibrate", Engine.Log);
         Assert.NotEqual(Vector3.zero, Camera.main.GetComponent<CameraMoveScript>().effectsOffset);
 
         PlayerPrefs.SetInt("VibrationEnabled", 0);
         PlayerPrefs.SetFloat("CarStatsInsaneMode", 0.5f);
-        d.Run();
+        d.RunStandingStill();
         Engine.Log.Clear();
-        d.Do("wait 4.5");
+        d.Do("wait 6");
         Assert.Equal("You had a crash.", d.Car.causeOfDeath);
         Assert.DoesNotContain("Vibrate", Engine.Log);
 

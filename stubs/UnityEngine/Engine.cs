@@ -19,6 +19,11 @@ namespace UnityEngine
         static readonly List<Coroutine> routines = new List<Coroutine>();
         static readonly List<Object> destroyQueue = new List<Object>();
         static int building;
+        static int version;
+        static int cachedVersion = -1;
+        static List<GameObject> activeCache;
+        static List<MonoBehaviour> behaviourCache;
+        static List<Collider> colliderCache;
         static string sceneToLoad;
         static float fixedAccumulator;
 
@@ -46,6 +51,7 @@ namespace UnityEngine
                 MarkDestroyed(root);
             }
             roots.Clear();
+            Changed();
             tags.Clear();
             pending.Clear();
             calls.Clear();
@@ -196,14 +202,58 @@ namespace UnityEngine
             Console.Error.WriteLine(line);
         }
 
+        /// <summary>
+        /// Marks the hierarchy changed: an object created, destroyed, moved in the hierarchy,
+        /// activated or given a component.
+        /// </summary>
+        internal static void Changed()
+        {
+            version++;
+        }
+
+        static void Refresh()
+        {
+            if (cachedVersion == version)
+            {
+                return;
+            }
+            activeCache = new List<GameObject>();
+            foreach (GameObject root in roots)
+            {
+                CollectActive(root, activeCache);
+            }
+            behaviourCache = new List<MonoBehaviour>();
+            colliderCache = new List<Collider>();
+            foreach (GameObject go in activeCache)
+            {
+                foreach (Component c in go.components)
+                {
+                    if (c is MonoBehaviour mb)
+                    {
+                        behaviourCache.Add(mb);
+                    }
+                    else if (c is Collider col)
+                    {
+                        colliderCache.Add(col);
+                    }
+                }
+            }
+            cachedVersion = version;
+        }
+
+        /// <summary>
+        /// The active objects in hierarchy order; the list is shared until the hierarchy changes.
+        /// </summary>
         internal static List<GameObject> ActiveObjects()
         {
-            List<GameObject> found = new List<GameObject>();
-            foreach (GameObject root in roots.ToArray())
-            {
-                CollectActive(root, found);
-            }
-            return found;
+            Refresh();
+            return activeCache;
+        }
+
+        internal static List<Collider> ActiveColliders()
+        {
+            Refresh();
+            return colliderCache;
         }
 
         static void CollectActive(GameObject go, List<GameObject> found)
@@ -221,18 +271,8 @@ namespace UnityEngine
 
         static List<MonoBehaviour> Behaviours()
         {
-            List<MonoBehaviour> found = new List<MonoBehaviour>();
-            foreach (GameObject go in ActiveObjects())
-            {
-                foreach (Component c in go.components)
-                {
-                    if (c is MonoBehaviour mb)
-                    {
-                        found.Add(mb);
-                    }
-                }
-            }
-            return found;
+            Refresh();
+            return behaviourCache;
         }
 
         static void Broadcast(string message)
@@ -261,6 +301,7 @@ namespace UnityEngine
         internal static void Created(GameObject go)
         {
             roots.Add(go);
+            Changed();
         }
 
         internal static void Retag(GameObject go, string oldTag, string newTag)
@@ -548,6 +589,7 @@ namespace UnityEngine
             {
                 return;
             }
+            Changed();
             if (obj is GameObject go)
             {
                 if (go.IsLive && go.activeInHierarchy)

@@ -92,6 +92,7 @@ namespace UnityEngine
                 Engine.Deactivating(this);
             }
             activeSelfFlag = value;
+            Engine.Changed();
             if (value && parentActive && IsLive)
             {
                 Engine.Activated(this);
@@ -102,6 +103,7 @@ namespace UnityEngine
         {
             c.owner = this;
             components.Add(c);
+            Engine.Changed();
         }
 
         public T AddComponent<T>() where T : Component

@@ -15,30 +15,14 @@ namespace UnityEngine
             contacts.Clear();
         }
 
-        static List<Collider> ActiveColliders()
-        {
-            List<Collider> found = new List<Collider>();
-            foreach (GameObject go in Engine.ActiveObjects())
-            {
-                foreach (Component c in go.components)
-                {
-                    if (c is Collider col && col.enabled)
-                    {
-                        found.Add(col);
-                    }
-                }
-            }
-            return found;
-        }
-
         public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             hitInfo = new RaycastHit();
             Vector3 d = direction.normalized;
             float best = float.MaxValue;
-            foreach (Collider c in ActiveColliders())
+            foreach (Collider c in Engine.ActiveColliders())
             {
-                if ((layerMask & (1 << c.gameObject.layer)) == 0)
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0)
                 {
                     continue;
                 }
@@ -86,35 +70,32 @@ namespace UnityEngine
                     rb.transform.position += rb.velocity * Time.fixedDeltaTime;
                 }
             }
-            List<Collider> all = ActiveColliders();
-            Dictionary<Collider, Rigidbody> bodies = new Dictionary<Collider, Rigidbody>();
-            Dictionary<Collider, (Vector3, Vector3)> bounds = new Dictionary<Collider, (Vector3, Vector3)>();
-            foreach (Collider c in all)
+            List<(Collider collider, Rigidbody body, Vector3 min, Vector3 max)> all = new List<(Collider, Rigidbody, Vector3, Vector3)>();
+            foreach (Collider c in Engine.ActiveColliders())
             {
-                bodies[c] = c.attachedRigidbody;
-                c.WorldBounds(out Vector3 min, out Vector3 max);
-                bounds[c] = (min, max);
-            }
-            Dictionary<(Collider, Collider), bool> now = new Dictionary<(Collider, Collider), bool>();
-            foreach (Collider a in all)
-            {
-                if (bodies[a] == null)
+                if (c.enabled)
                 {
-                    continue;
+                    c.WorldBounds(out Vector3 min, out Vector3 max);
+                    all.Add((c, c.attachedRigidbody, min, max));
                 }
-                foreach (Collider b in all)
+            }
+            all.Sort((p, q) => p.min.x.CompareTo(q.min.x));
+            Dictionary<(Collider, Collider), bool> now = new Dictionary<(Collider, Collider), bool>();
+            for (int i = 0; i < all.Count; i++)
+            {
+                var a = all[i];
+                for (int j = i + 1; j < all.Count && all[j].min.x < a.max.x; j++)
                 {
-                    Collider first = a.GetInstanceID() < b.GetInstanceID() ? a : b;
-                    Collider second = first == a ? b : a;
-                    if (a == b || bodies[a] == bodies[b] || now.ContainsKey((first, second)) || !Overlap(bounds[a], bounds[b]))
+                    var b = all[j];
+                    if ((!a.body && !b.body) || a.body == b.body || !(a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z))
                     {
                         continue;
                     }
-                    bool trigger = a.isTrigger || b.isTrigger;
-                    bool dynamicBody = (bodies[a] && !bodies[a].isKinematic) || (bodies[b] && !bodies[b].isKinematic);
-                    if (trigger || dynamicBody)
+                    bool trigger = a.collider.isTrigger || b.collider.isTrigger;
+                    if (trigger || (a.body && !a.body.isKinematic) || (b.body && !b.body.isKinematic))
                     {
-                        now[(first, second)] = trigger;
+                        bool ordered = a.collider.GetInstanceID() < b.collider.GetInstanceID();
+                        now[ordered ? (a.collider, b.collider) : (b.collider, a.collider)] = trigger;
                     }
                 }
             }
@@ -141,11 +122,6 @@ namespace UnityEngine
                     Trigger(a, b, "OnTriggerExit");
                 }
             }
-        }
-
-        static bool Overlap((Vector3 min, Vector3 max) a, (Vector3 min, Vector3 max) b)
-        {
-            return a.min.x < b.max.x && b.min.x < a.max.x && a.min.y < b.max.y && b.min.y < a.max.y && a.min.z < b.max.z && b.min.z < a.max.z;
         }
 
         static void Trigger(Collider a, Collider b, string message)

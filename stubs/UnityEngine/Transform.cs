@@ -147,6 +147,7 @@ namespace UnityEngine
                 Engine.roots.Remove(gameObject);
             }
             parentTransform = newParent;
+            Engine.Changed();
             if (newParent != null)
             {
                 newParent.children.Add(this);
