@@ -47,6 +47,12 @@ public static class GameplayScene
         levelFill.maxFillColor = new Color(1f, 0.5f, 0f);
         levelFill.maxTurboLevelFillParticles = Hidden(Obj("LevelBarParticles", canvas));
         Tables.Powerups(Obj("PowerupShop").AddComponent<ShopPowerupScript>());
+        LevelManagerScript ranks = Obj("LevelManager").AddComponent<LevelManagerScript>();
+        ranks.levels = Tables.Ranks();
+        ranks.lvlUpPanel = Hidden(Ui("LevelUpPanel", canvas));
+        ranks.infoText = Label("RankInfo", ranks.lvlUpPanel.transform);
+        ranks.unlockTextPrefab = Engine.Prefab("RankReward", typeof(RectTransform), typeof(Text));
+        Button("GetReward", ranks.lvlUpPanel.transform, ranks.GetReward, "TAKE");
 
         Powerups(canvas);
         DriveScript car = Car();
@@ -94,13 +100,14 @@ public static class GameplayScene
         body.center = new Vector3(0f, 0.7f, 0f);
         body.size = new Vector3(2f, 1.4f, 4f);
         go.AddComponent<Animator>();
-        GameObject trigger = Obj("CarTrigger", go.transform);
+        GameObject trigger = Obj("CarTrigger", go.transform, typeof(Rigidbody));
+        trigger.GetComponent<Rigidbody>().isKinematic = true;
         trigger.tag = "CarTrigger";
         trigger.layer = CarLayer;
         BoxCollider triggerBox = trigger.AddComponent<BoxCollider>();
         triggerBox.isTrigger = true;
         triggerBox.center = body.center;
-        triggerBox.size = body.size;
+        triggerBox.size = new Vector3(3f, 1.4f, 7f);
         for (int i = 0; i < Tables.Cars().Count; i++)
         {
             CarModel(go.transform, i);
@@ -336,7 +343,7 @@ public static class GameplayScene
             Name = name,
             Enabled = true,
             OrderNumber = order,
-            Blocks = new[] { Block(Engine.Prefab(name + "Plain"), true, false), Block(Engine.Prefab(name + "Green"), true, true), Block(Engine.Prefab(name + "Green"), true, true) },
+            Blocks = new[] { Block(Engine.Prefab(name + "Plain"), true, false), Block(Engine.Prefab(name + "Green"), true, true), Block(Engine.Prefab(name + "Green"), true, true), Crossroad(name + "Crossroad") },
         };
     }
 
@@ -366,6 +373,67 @@ public static class GameplayScene
         construction.maxLength = 20f;
         construction.lengthDivider = 1f;
         return block;
+    }
+
+    /// <summary>
+    /// A block with a cross street at its middle: its ground reaches along the street, its lights
+    /// face the player, and its two triggers mark where cross traffic waits on either side.
+    /// </summary>
+    static GameObject Crossroad(string name)
+    {
+        GameObject block = Engine.Prefab(name);
+        block.tag = "Road";
+        block.layer = GroundLayer;
+        BoxCollider ground = block.AddComponent<BoxCollider>();
+        ground.center = new Vector3(-BlockLength / 2f, -0.5f, 0f);
+        ground.size = new Vector3(BlockLength, 1f, 90f);
+        block.AddComponent<BlokInfoScript>().length = BlockLength;
+        Trigger(Obj("RoadEnter", block.transform), "RoadEnterTrigger", new Vector3(0.5f, 4f, 16f));
+        BoxCollider entry = Trigger(Obj("CrossroadEntry", block.transform), "CrossroadTrigger", new Vector3(14f, 3f, 19f));
+        entry.center = new Vector3(0f, 1.5f, -2.5f);
+        entry.transform.localPosition = new Vector3(-BlockLength / 2f, 0f, 0f);
+        BoxCollider exit = Trigger(Obj("CrossroadExit", block.transform), "CrossroadTriggerExit", new Vector3(14f, 3f, 19f));
+        exit.center = new Vector3(0f, 1.5f, 2.5f);
+        exit.transform.localPosition = new Vector3(-BlockLength / 2f, 0f, 0f);
+        CrossroadScript crossroad = block.AddComponent<CrossroadScript>();
+        crossroad.spawnCars = true;
+        crossroad.minCarsCount = 2;
+        crossroad.maxCarsCount = 4;
+        crossroad.minLightTime = 3f;
+        crossroad.maxLightTime = 5f;
+        crossroad.overallStopTime = 1f;
+        crossroad.minZ = -40f;
+        crossroad.maxZ = 40f;
+        crossroad.carsDistance = 8f;
+        crossroad.lineCount = 4;
+        crossroad.lineSize = 3.5f;
+        crossroad.enemies = new[] { CrossroadCar("CrossVan"), CrossroadCar("CrossHatch") };
+        crossroad.greenLights = new[] { Obj("GreenLight", block.transform) };
+        crossroad.redLights = new[] { Obj("RedLight", block.transform) };
+        return block;
+    }
+
+    static GameObject CrossroadCar(string name)
+    {
+        GameObject car = Engine.Prefab(name, typeof(Rigidbody), typeof(Animator));
+        car.tag = "CrossroadCar";
+        car.layer = CarLayer;
+        car.GetComponent<Rigidbody>().isKinematic = true;
+        car.GetComponent<Rigidbody>().mass = 1000f;
+        BoxCollider body = car.AddComponent<BoxCollider>();
+        body.center = new Vector3(0f, 0.7f, 0f);
+        body.size = new Vector3(2f, 1.4f, 4f);
+        CrossroadCarScript script = car.AddComponent<CrossroadCarScript>();
+        script.minSpeed = 4f;
+        script.maxSpeed = 8f;
+        script.changeLineSpeed = 3f;
+        script.avoidCarsDistance = 6f;
+        script.avoidCarsOffset = 2.5f;
+        script.carDetectionLength = 5f;
+        script.lineSize = 3.5f;
+        script.lineCount = 4;
+        Obj(name + "Wheel", car.transform, typeof(WheelSpinScript));
+        return car;
     }
 
     static GameObject EnemyCar(string name, float minSpeed, float maxSpeed)
@@ -412,8 +480,27 @@ public static class GameplayScene
         GreenLineScript script = lane.AddComponent<GreenLineScript>();
         script.greenLineChance = 1f;
         script.lengthDivider = 1f;
-        Trigger(Obj("GreenEnter", lane.transform), "GreenTriggerEnter", new Vector3(0.05f, 3f, 3f)).transform.localPosition = new Vector3(0.5f, 0f, 0f);
-        Trigger(Obj("GreenLeave", lane.transform), "GreenTriggerLeave", new Vector3(0.05f, 3f, 3f)).transform.localPosition = new Vector3(-0.5f, 0f, 0f);
+        Trigger(Obj("GreenEnter", lane.transform), "GreenTriggerEnter", new Vector3(0.05f, 3f, 3f)).transform.localPosition = new Vector3(0.45f, 0f, 0f);
+        Trigger(Obj("GreenLeave", lane.transform), "GreenTriggerLeave", new Vector3(0.05f, 3f, 3f)).transform.localPosition = new Vector3(-0.45f, 0f, 0f);
+        BonusGateScript[] gates = new BonusGateScript[3];
+        for (int i = 0; i < gates.Length; i++)
+        {
+            GameObject gate = Obj("BonusGate", lane.transform);
+            gate.transform.localPosition = new Vector3(0.25f - 0.25f * i, 0f, 0f);
+            Trigger(gate, "Untagged", new Vector3(0.05f, 3f, 3f));
+            gates[i] = gate.AddComponent<BonusGateScript>();
+            GameObject gateBase = Obj("GateBase", gate.transform, typeof(Rigidbody));
+            gateBase.transform.localPosition = new Vector3(-0.02f, 0f, 0f);
+            gateBase.GetComponent<Rigidbody>().isKinematic = true;
+            Trigger(gateBase, "Untagged", new Vector3(0.05f, 0.5f, 3f));
+            BonusGateBottomScript bottom = gateBase.AddComponent<BonusGateBottomScript>();
+            Serialized(bottom, "_bonusGateScript", gates[i]);
+            Serialized(bottom, "_myRigidbody", gateBase.GetComponent<Rigidbody>());
+            GameObject post = Obj("GateSignPost", gate.transform);
+            post.transform.localPosition = new Vector3(0f, 3f, 2f);
+            Obj("GateSign", post.transform, typeof(TextMesh), typeof(BrankaInfoScript));
+        }
+        Serialized(script, "_bonusGates", gates);
         return lane;
     }
 

@@ -51,6 +51,14 @@ public static class SceneKit
         return blacker;
     }
 
+    /// <summary>
+    /// Sets a non-public serialized field, as the Inspector does.
+    /// </summary>
+    public static void Serialized(object target, string field, object value)
+    {
+        target.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).SetValue(target, value);
+    }
+
     public static GameObject Hidden(GameObject go)
     {
         go.SetActive(false);

@@ -79,6 +79,7 @@ public class BonusFillScript : MonoBehaviour
 
     public void AddValue(float amount = -1)
     {
+        fillValue += amount * fillOnHit;
     }
 
     void BonusReady()

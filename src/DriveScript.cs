@@ -220,10 +220,15 @@ public class DriveScript : MonoBehaviour
             {
                 allowRecuperation = false;
             }
-            timeToInsane = PlayerPrefs.GetFloat("CarStatsInsaneMode", -1);
-            if (timeToInsane <= 0)
+            // Without insane mode, nitro from the gates still fills the pedal in timeToInsane.
+            float insaneMode = PlayerPrefs.GetFloat("CarStatsInsaneMode", -1);
+            if (insaneMode <= 0)
             {
                 allowInstantPedal = false;
+            }
+            else
+            {
+                timeToInsane = insaneMode;
             }
             changeLineSpeed = PlayerPrefs.GetFloat("CarStatsLineChangeSpeed", 5);
         }
@@ -1138,6 +1143,7 @@ public class DriveScript : MonoBehaviour
             dbps.enabled = false;
         }
         lostMenu = null;
+        PlayerPrefs.SetFloat("OverallMetersCheckpoint", overallMetersCheckpoint + lastCheckpoint);
         lostCauseOfDeathText.text = causeOfDeath;
         int displaySc = ScoreScript.instance.displayScore;
         lostScoreObject.GetComponent<Text>().text = "Score: " + displaySc;
@@ -1234,6 +1240,7 @@ public class DriveScript : MonoBehaviour
         {
             LevelManagerScript.instance.CheckForNewLevelAndLevelUp();
         }
+        PlayerPrefs.SetFloat("OverallMetersCheckpoint", overallMetersCheckpoint + lastCheckpoint);
         // Nothing in this method sets this string, so the crash physics run for every cause that
         // reaches here.
         if (causeOfDeath != "Level complete.")

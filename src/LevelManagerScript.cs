@@ -107,6 +107,7 @@ public class LevelManagerScript : MonoBehaviour {
 			infoString += "\nNext rank at " + levels [indexReward + 1].Meters + " meters!";
 		}
 		infoText.text = infoString;
+		lvlUpPanel.SetActive (true);
 	}
 	/// <summary>
 	/// Only rewards named gem or gems are paid out, then the rank is saved as the new Level.

@@ -141,6 +141,8 @@ public class ScoreScript : MonoBehaviour
 	}
 
 	public void CheckForNearMiss(){
+		if(!gameOver)
+			NearMiss();
 	}
 
 	void NearMiss(){
@@ -228,6 +230,8 @@ public class ScoreScript : MonoBehaviour
 	}
 
 	public void CheckForDangerousRide(){
+		if(ds.crossroadRedOnStart && !gameOver)
+			DangerousRide();
 	}
 
 	void DangerousRide(){
@@ -238,6 +242,8 @@ public class ScoreScript : MonoBehaviour
 	}
 
 	public void CheckForPerfectCharge(){
+		if(ds.validPerfectCharge && !gameOver)
+			PerfectCharge();
 	}
 
 	void PerfectCharge(){
@@ -252,11 +258,18 @@ public class ScoreScript : MonoBehaviour
 	}
 
 	public void PerfectStop(){
+		if(!gameOver)
+			AddScore("Perfect Stop", perfectStopScore);
 	}
 
 	private bool gameOver;
 
 	public void CheckForFullSpeed(){
+		if(ds.fullSpeedValid && Time.time - ds.lastFullSpeed > secsBetweenFullSpeeds && !gameOver){
+			FullSpeed();
+			ds.fullSpeedValid = false;
+			ds.lastFullSpeed = Time.time;
+		}
 	}
 
 	void FullSpeed(){

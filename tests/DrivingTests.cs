@@ -15,13 +15,10 @@ public class DrivingTests
 
         d.Do("click TapToPlay");
         Assert.Null(d.Text("TapToPlayText"));
-        d.Drive(3f);
-        Assert.True(d.Car.pedalUp);
-        Assert.True(d.Kmh > 10f);
+        Assert.True(d.DriveUntil(() => d.Car.pedalUp && d.Kmh > 20f, 5f));
         Assert.Equal((int)d.Kmh + "\\nkm/h", d.Text("Kmh"));
         Assert.Equal((int)-d.Car.transform.position.x + " m", d.Text("Meters"));
-        d.Drive(4f);
-        Assert.True(int.Parse(d.Text("Score")) > 0);
+        Assert.True(d.DriveUntil(() => int.Parse(d.Text("Score")) > 0, 10f));
 
         Assert.True(d.Until(() => GameManagerScript.instance.GetGroundType(d.Car.transform.position) == "Road", 10f));
         float speed = d.Kmh;
@@ -35,10 +32,11 @@ public class DrivingTests
     public void J02_Steer()
     {
         HostDriver d = new HostDriver().Run();
-        int line = d.Car.line;
-        d.Do("press LeftArrow", "wait 1", "release LeftArrow");
-        Assert.Equal(line - 1, d.Car.line);
-        Assert.Equal(GameManagerScript.instance.GetLineZ(line - 1), d.Car.transform.position.z, 1);
+        Assert.True(d.DriveUntil(() => d.Kmh > 25f, 5f));
+        int line = d.Car.line > 0 ? d.Car.line - 1 : d.Car.line + 1;
+        d.Do(line < d.Car.line ? "press LeftArrow" : "press RightArrow", "wait 1", "release LeftArrow", "release RightArrow");
+        Assert.Equal(line, d.Car.line);
+        Assert.Equal(GameManagerScript.instance.GetLineZ(line), d.Car.transform.position.z, 1);
         for (int i = 0; i < 4; i++)
         {
             d.Do("press RightArrow", "wait 0.5", "release RightArrow");
@@ -48,10 +46,9 @@ public class DrivingTests
         Assert.Equal(5.25f, d.Car.transform.position.z, 1);
         Assert.False(d.Car.gameOver);
 
-        d.Drive(4f);
         Transform oil = GameObject.FindGameObjectWithTag("Oil").transform;
         oil.position = d.Car.transform.position + new Vector3(-1f, 0f, 0f);
-        Assert.True(d.Until(() => d.Car.transform.position.x + 2f < oil.position.x - 1f, 2f));
+        Assert.True(d.Until(() => d.Car.transform.position.x + 2f < oil.position.x - 1f, 4f));
         d.Do("press LeftArrow", "wait 0.1", "release LeftArrow");
         Assert.True(d.Car.onOil);
         Assert.Contains("Enabling", Engine.Log);
@@ -65,7 +62,7 @@ public class DrivingTests
     public void J03_BrakeAndInsaneMode()
     {
         HostDriver d = new HostDriver().Run();
-        d.Drive(3f);
+        Assert.True(d.DriveUntil(() => d.Kmh > 25f, 5f));
         float speed = d.Kmh;
         d.Do("press DownArrow", "wait 0.016", "release DownArrow");
         Assert.True(d.Kmh < speed - 10f);

@@ -78,7 +78,12 @@ public class HostDriver
     /// </summary>
     public void Drive(float seconds)
     {
-        for (float t = 0f; t < seconds && !Car.gameOver; t += 0.25f)
+        DriveUntil(() => false, seconds);
+    }
+
+    public bool DriveUntil(Func<bool> condition, float seconds)
+    {
+        for (float t = 0f; t < seconds && !Car.gameOver && !condition(); t += 0.25f)
         {
             GreenLineScript lane = UnityEngine.Object.FindObjectsOfType<GreenLineScript>()
                 .Where(g => g.myLine >= 0 && g.transform.position.x - g.transform.localScale.x / 2f < Car.transform.position.x - 1f && g.transform.position.x + g.transform.localScale.x / 2f < Car.transform.position.x + 40f)
@@ -94,6 +99,7 @@ public class HostDriver
                 Do("release " + key);
             }
         }
+        return condition();
     }
 
     /// <summary>

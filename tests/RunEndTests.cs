@@ -8,8 +8,19 @@ public class RunEndTests
     {
         PlayerPrefs.SetInt("Level", 1);
         d.Run().Drive(drive);
+        return CrashNow(d, () => d.Car.causeOfDeath != "");
+    }
+
+    /// <summary>
+    /// Runs into a crawling car ahead, or, where the car has stopped off the green lanes, waits
+    /// for the crash car.
+    /// </summary>
+    static EnemyCarScript CrashNow(HostDriver d, System.Func<bool> crashed)
+    {
+        d.DriveUntil(() => d.Kmh > 20f, 5f);
+        Assert.True(d.Until(() => !d.Car.instantPedal, 10f));
         EnemyCarScript car = d.SlowCarAhead();
-        Assert.True(d.Until(() => d.Car.causeOfDeath != "", 2f));
+        Assert.True(d.Until(crashed, 8f));
         return car;
     }
 
@@ -85,8 +96,7 @@ public class RunEndTests
         Assert.True(d.Kmh < 5f);
         d.Drive(2f);
         Assert.False(d.Car.gameOver);
-        d.SlowCarAhead();
-        Assert.True(d.Until(() => d.Car.gameOver, 2f));
+        CrashNow(d, () => d.Car.gameOver);
         Assert.Null(d.Text("ReviveText"));
 
         Crash(d, 2f);

@@ -11,7 +11,7 @@ public class TrafficTests
 
     static int SpawningBlocks()
     {
-        return GameObject.FindGameObjectsWithTag("Road").Count(r => r.GetComponent<SpawnEnemiesOnRoadScript>().spawnEnemies);
+        return GameObject.FindGameObjectsWithTag("Road").Count(r => r.GetComponent<SpawnEnemiesOnRoadScript>()?.spawnEnemies == true);
     }
 
     [Fact]
