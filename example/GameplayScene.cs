@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -169,6 +170,16 @@ public static class GameplayScene
         ds.energyAddParticle = Obj("EnergyAdd", go.transform).AddComponent<ParticleSystem>();
         Obj("CrashSmoke", go.transform, typeof(ParticleSystem)).tag = "CarCrashSmoke";
         ds.energySprite = new Sprite("EnergyPowerup");
+        ds.coinPickupParticle = Engine.Prefab("CoinPickup", typeof(ParticleSystem));
+        GameObject shield = Obj("Shield", go.transform, typeof(Rigidbody), typeof(MeshRenderer));
+        shield.GetComponent<Rigidbody>().isKinematic = true;
+        CapsuleCollider bubble = shield.AddComponent<CapsuleCollider>();
+        bubble.isTrigger = true;
+        bubble.radius = 2.5f;
+        bubble.height = 6f;
+        bubble.direction = 2;
+        bubble.center = new Vector3(0f, 1f, 0f);
+        shield.AddComponent<PlayerShieldScript>();
         return ds;
     }
 
@@ -309,13 +320,15 @@ public static class GameplayScene
         road.nextRegionSign = Ui("NextRegionSign", canvas);
         Label("NextRegionText", road.nextRegionSign.transform);
         road.finishObject = Finish();
-        road.regions = new[] { Region("City", 0f), Region("Hills", 1f) };
+        road.regions = new[] { Region("Hills", 0f, false), Region("City", 1f, true) };
         FindObjectOfTapToPlay().generateRoad = road;
 
         Block(Obj("StartBlock0"), false, false).transform.position = new Vector3(BlockLength, 0f, 0f);
         GameObject start = Block(Obj("StartBlock1"), false, false);
         Object.Instantiate(GreenLane(), start.transform).transform.localPosition = Vector3.zero;
         Object.Instantiate(Oil(), new Vector3(-70f, 0f, 1.75f), Quaternion.identity);
+        Object.Instantiate(Coin(), new Vector3(-20f, 0f, -1.75f), Quaternion.identity);
+        Object.Instantiate(PowerupPickup(), new Vector3(-45f, 0f, 1.75f), Quaternion.identity);
 
         GenerateSignsScript signs = Obj("Signs").AddComponent<GenerateSignsScript>();
         signs.signMeters = 100;
@@ -336,15 +349,15 @@ public static class GameplayScene
         return GameObject.Find("TapToPlayManager").GetComponent<TapToPlayScript>();
     }
 
-    static BlocksRegion Region(string name, float order)
+    static BlocksRegion Region(string name, float order, bool junctions)
     {
-        return new BlocksRegion
+        List<GameObject> blocks = new List<GameObject> { Block(Engine.Prefab(name + "Plain"), true, false), Block(Engine.Prefab(name + "Green"), true, true), Block(Engine.Prefab(name + "Green"), true, true) };
+        if (junctions)
         {
-            Name = name,
-            Enabled = true,
-            OrderNumber = order,
-            Blocks = new[] { Block(Engine.Prefab(name + "Plain"), true, false), Block(Engine.Prefab(name + "Green"), true, true), Block(Engine.Prefab(name + "Green"), true, true), Crossroad(name + "Crossroad") },
-        };
+            blocks.Add(Crossroad(name + "Crossroad"));
+            blocks.Add(TwoSided(name + "TwoSided"));
+        }
+        return new BlocksRegion { Name = name, Enabled = true, OrderNumber = order, Blocks = blocks.ToArray() };
     }
 
     static GameObject Block(GameObject block, bool enemies, bool green)
@@ -411,6 +424,56 @@ public static class GameplayScene
         crossroad.greenLights = new[] { Obj("GreenLight", block.transform) };
         crossroad.redLights = new[] { Obj("RedLight", block.transform) };
         return block;
+    }
+
+    /// <summary>
+    /// A long block where a side street joins from negative z: its cars turn round the corner
+    /// (OpposingCarScript's crossroadCenter) into the lanes 0 and 1 against the player.
+    /// </summary>
+    static GameObject TwoSided(string name)
+    {
+        const float length = 75f;
+        GameObject block = Engine.Prefab(name);
+        block.tag = "Road";
+        block.layer = GroundLayer;
+        BoxCollider ground = block.AddComponent<BoxCollider>();
+        ground.center = new Vector3(-length / 2f, -0.5f, -30f);
+        ground.size = new Vector3(length, 1f, 76f);
+        BlokInfoScript info = block.AddComponent<BlokInfoScript>();
+        info.length = length;
+        info.twoSidedRoad = true;
+        Trigger(Obj("RoadEnter", block.transform), "RoadEnterTrigger", new Vector3(0.5f, 4f, 16f));
+        BoxCollider stopLine = Trigger(Obj("SideStreetStop", block.transform), "CrossroadTrigger", new Vector3(8f, 3f, 6f));
+        stopLine.transform.localPosition = new Vector3(-34f, 0f, -14f);
+        CrossroadScript lights = block.AddComponent<CrossroadScript>();
+        lights.minLightTime = 3f;
+        lights.maxLightTime = 5f;
+        lights.overallStopTime = 1f;
+        lights.lineCount = 4;
+        lights.lineSize = 3.5f;
+        lights.greenLights = new[] { Obj("GreenLight", block.transform) };
+        lights.redLights = new[] { Obj("RedLight", block.transform) };
+        OpposingCarSpawnerScript spawner = block.AddComponent<OpposingCarSpawnerScript>();
+        spawner.spawnZ = -50f;
+        spawner.prefabs = new[] { OpposingCar("OncomingVan") };
+        return block;
+    }
+
+    static GameObject OpposingCar(string name)
+    {
+        GameObject car = CrossroadCar(name);
+        car.tag = "OpposingCar";
+        EnemyCarScript traffic = car.AddComponent<EnemyCarScript>();
+        traffic.minSpeed = 5f;
+        traffic.maxSpeed = 7f;
+        traffic.changeLineSpeed = 3f;
+        traffic.avoidCarsOffset = 2.5f;
+        traffic.avoidCarsDistance = 8f;
+        traffic.carDetectionLength = 5f;
+        car.GetComponent<CrossroadCarScript>().line = 2;
+        car.AddComponent<OpposingCarScript>();
+        car.AddComponent<DisableBehindPlayerScript>().metersBehindPlayer = 60f;
+        return car;
     }
 
     static GameObject CrossroadCar(string name)
@@ -502,6 +565,48 @@ public static class GameplayScene
         }
         Serialized(script, "_bonusGates", gates);
         return lane;
+    }
+
+    static GameObject Coin()
+    {
+        GameObject coin = Engine.Prefab("Coin", typeof(MeshRenderer));
+        Trigger(coin, "Coin", Vector3.one);
+        CoinScript spin = coin.AddComponent<CoinScript>();
+        spin.rotSpeed = 180f;
+        spin.floatSpeed = 1f;
+        spin.floatMaxY = 0.5f;
+        OnroadObjectsScript chain = coin.AddComponent<OnroadObjectsScript>();
+        chain.prefab = coin;
+        chain.myName = "Coin";
+        chain.density = 0.5f;
+        chain.orderInSpawn = 1;
+        chain.noCrossroad = true;
+        coin.AddComponent<DisableBehindPlayerScript>();
+        coin.AddComponent<PulledByMagnetScript>().speed = 10f;
+        return coin;
+    }
+
+    static GameObject PowerupPickup()
+    {
+        GameObject pickup = Engine.Prefab("PowerupPickup");
+        Trigger(pickup, "Untagged", new Vector3(1.5f, 1.5f, 1.5f));
+        PowerupScript powerup = pickup.AddComponent<PowerupScript>();
+        powerup.names = new[] { "shield", "energy", "magnet", "hack" };
+        powerup.prefabs = new GameObject[powerup.names.Length];
+        powerup.offsets = new Vector3[powerup.names.Length];
+        for (int i = 0; i < powerup.names.Length; i++)
+        {
+            powerup.prefabs[i] = Engine.Prefab("Pickup_" + powerup.names[i], typeof(MeshRenderer));
+            powerup.offsets[i] = new Vector3(0f, 1f, 0f);
+        }
+        OnroadObjectsScript chain = pickup.AddComponent<OnroadObjectsScript>();
+        chain.prefab = pickup;
+        chain.myName = "Powerup";
+        chain.density = 0.2f;
+        chain.orderInSpawn = 2;
+        chain.noCrossroad = true;
+        pickup.AddComponent<DisableBehindPlayerScript>();
+        return pickup;
     }
 
     static GameObject Oil()

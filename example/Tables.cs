@@ -68,7 +68,7 @@ public static class Tables
     {
         List<LevelStats> levels = new List<LevelStats>();
         float[] scoreMultipliers = { 1f, 1f, 1.5f, 2f, 2.5f };
-        float[] enemyCounts = { 0f, 1f, 1f, 1.5f, 2f };
+        float[] enemyCounts = { 0f, 1f, 1f, 1f, 2f };
         float[] enemySpeeds = { 1f, 1f, 1.1f, 1.2f, 1.3f };
         float[] undestroyable = { 0f, 0f, 0.1f, 0.2f, 0.3f };
         for (int i = 0; i < scoreMultipliers.Length; i++)

@@ -316,8 +316,7 @@ public class CrossroadCarScript : MonoBehaviour {
             // numbers.
             chosenDirection *= opMultiplier;
             avoiding = true;
-            // LineChanged runs before line is updated below, so supposedX is worked out from the
-            // old lane and the new line value is only clamped on the next call.
+            line += chosenDirection;
             LineChanged();
             lastChangedLine = Time.time;
             if (anim) {
@@ -325,8 +324,6 @@ public class CrossroadCarScript : MonoBehaviour {
                 else if (chosenDirection == 1) { anim.SetBool("turnRight", true); }
             }
         }
-
-        line += chosenDirection;
     }
 
     private void OnTriggerEnter(Collider other) {

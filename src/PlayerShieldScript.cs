@@ -30,10 +30,11 @@ public class PlayerShieldScript : MonoBehaviour
     }
     
     public void ShieldStateChanged() {
-        // Always true, so any call leaves the collider enabled.
-        bool isEnabled = true;
+        bool isEnabled = PowerupsScript.instance.pwrNames.Contains("shield");
         if(col)
             col.enabled = isEnabled;
+        if(mr)
+            mr.enabled = isEnabled;
     }
 
     private void OnTriggerEnter(Collider other) {

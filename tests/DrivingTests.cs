@@ -18,13 +18,13 @@ public class DrivingTests
         Assert.True(d.DriveUntil(() => d.Car.pedalUp && d.Kmh > 20f, 5f));
         Assert.Equal((int)d.Kmh + "\\nkm/h", d.Text("Kmh"));
         Assert.Equal((int)-d.Car.transform.position.x + " m", d.Text("Meters"));
-        Assert.True(d.DriveUntil(() => int.Parse(d.Text("Score")) > 0, 10f));
-
         Assert.True(d.Until(() => GameManagerScript.instance.GetGroundType(d.Car.transform.position) == "Road", 10f));
-        float speed = d.Kmh;
         d.Do("wait 1");
+        float speed = d.Kmh;
+        d.Do("wait 0.8");
         Assert.False(d.Car.pedalUp);
         Assert.True(d.Kmh < speed);
+        Assert.True(d.DriveUntil(() => int.Parse(d.Text("Score")) > 0, 10f));
         HostDriver.NoErrors();
     }
 

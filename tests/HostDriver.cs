@@ -88,7 +88,12 @@ public class HostDriver
             GreenLineScript lane = UnityEngine.Object.FindObjectsOfType<GreenLineScript>()
                 .Where(g => g.myLine >= 0 && g.transform.position.x - g.transform.localScale.x / 2f < Car.transform.position.x - 1f && g.transform.position.x + g.transform.localScale.x / 2f < Car.transform.position.x + 40f)
                 .OrderByDescending(g => g.transform.position.x).FirstOrDefault();
-            string key = lane == null || lane.myLine == Car.line ? null : lane.myLine > Car.line ? "RightArrow" : "LeftArrow";
+            int target = lane == null ? Car.line : lane.myLine;
+            if (Blocked(target))
+            {
+                target = new[] { Car.line, Car.line - 1, Car.line + 1 }.FirstOrDefault(l => l >= 0 && l < Car.lineCount && !Blocked(l), Car.line);
+            }
+            string key = target == Car.line || Near("Oil", Car.line, -4f, 8f) ? null : target > Car.line ? "RightArrow" : "LeftArrow";
             if (key != null)
             {
                 Do("press " + key);
@@ -103,11 +108,25 @@ public class HostDriver
     }
 
     /// <summary>
+    /// Whether a vehicle or oil is in the lane just ahead of the car or beside it.
+    /// </summary>
+    bool Blocked(int line)
+    {
+        return new[] { "EnemyCar", "CrossroadCar", "Oil" }.Any(tag => Near(tag, line, -4f, 25f)) || Near("OpposingCar", line, -4f, 60f);
+    }
+
+    bool Near(string tag, int line, float behind, float ahead)
+    {
+        float z = GameManagerScript.instance.GetLineZ(line);
+        return GameObject.FindGameObjectsWithTag(tag).Any(v => Car.transform.position.x - v.transform.position.x > behind && Car.transform.position.x - v.transform.position.x < ahead && Mathf.Abs(v.transform.position.z - z) < 2.5f);
+    }
+
+    /// <summary>
     /// Puts a car of the traffic just ahead of the player, in its lane, crawling.
     /// </summary>
     public EnemyCarScript SlowCarAhead(bool undestroyable = false)
     {
-        EnemyCarScript car = UnityEngine.Object.FindObjectsOfType<EnemyCarScript>().OrderBy(e => e.transform.position.x).Last(e => e.transform.position.x < Car.transform.position.x - 10f);
+        EnemyCarScript car = UnityEngine.Object.FindObjectsOfType<EnemyCarScript>().OrderBy(e => e.transform.position.x).Last(e => e.CompareTag("EnemyCar") && e.transform.position.x < Car.transform.position.x - 10f);
         car.transform.position = Car.transform.position + new Vector3(-6f, 0f, 0f);
         car.line = Car.line;
         car.LineChanged();

@@ -25,7 +25,15 @@ public class ScoreTests
     {
         HostDriver d = new HostDriver();
         PlayerPrefs.SetInt("Level", 2);
-        d.Run();
+        d.Do("load default");
+        ScoreScript.instance.AddScore("Near Miss", 10f);
+        ScoreScript.instance.AddScore("Perfect Stop", 25f);
+        d.Do("wait 0.1");
+        Assert.Equal("Near Miss!\\n+10 score", d.Text("AddingScore"));
+        d.Do("wait 1.1");
+        Assert.Equal("Perfect Stop!\\n+25 score", d.Text("AddingScore"));
+        d.Do("wait 1.1");
+        d.Do("click TapToPlay");
         Assert.True(d.DriveUntil(() => d.Kmh > 20f && !d.Car.instantPedal, 8f));
         float score = ScoreScript.instance.score;
         GateAhead(d, true);
@@ -57,13 +65,6 @@ public class ScoreTests
         Assert.False(d.Car.instantPedal);
         Assert.Null(GameObject.Find("LevelBarParticles"));
 
-        ScoreScript.instance.AddScore("Near Miss", 10f);
-        ScoreScript.instance.AddScore("Perfect Stop", 25f);
-        d.Do("wait 0.1");
-        Assert.Equal("Near Miss!\\n+10 score", d.Text("AddingScore"));
-        d.Do("wait 1");
-        Assert.Equal("Perfect Stop!\\n+25 score", d.Text("AddingScore"));
-        d.Do("wait 1");
         float events = ScoreScript.instance.score;
         Assert.Equal(Mathf.RoundToInt(events + (float)typeof(ScoreScript).GetField("metersPassedScore", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ScoreScript.instance)).ToString(), d.Text("Score"));
         HostDriver.NoErrors();
@@ -128,21 +129,22 @@ public class ScoreTests
         d.Do("wait 3");
         Assert.Equal("Rank 2 unlocked!", d.Text("CheckpointText"));
 
-        PlayerPrefs.SetFloat("OverallMetersCheckpoint", 580f);
+        PlayerPrefs.SetInt("Level", 1);
+        PlayerPrefs.SetFloat("OverallMetersCheckpoint", 230f);
         d.Run();
-        Assert.Contains("680 m", Object.FindObjectsOfType<TextMesh>().Select(t => t.text));
+        Assert.Contains("330 m", Object.FindObjectsOfType<TextMesh>().Select(t => t.text));
         Assert.True(d.DriveUntil(() => d.Car.transform.position.x < -25f, 10f));
         d.Until(() => !d.Car.instantPedal, 10f);
         d.SlowCarAhead();
         Assert.True(d.Until(() => d.Car.causeOfDeath != "", 5f));
         d.Do("click NoThanks", "wait 0.1");
-        Assert.Equal("You are now Driver!\\nNext rank at 1200 meters!", d.Text("RankInfo"));
-        Assert.Equal(new[] { "+ 10 Gems!", "+ 100 Coins!", "Battery unlocked!" }, Object.FindObjectsOfType<Text>().Where(t => t.name == "RankReward(Clone)").Select(t => t.text));
+        Assert.Equal("You are now Learner!\\nNext rank at 600 meters!", d.Text("RankInfo"));
+        Assert.Equal(new[] { "+ 5 Gems!", "Shield unlocked!" }, Object.FindObjectsOfType<Text>().Where(t => t.name == "RankReward(Clone)").Select(t => t.text));
         d.Do("click GetReward");
         Assert.Null(d.Text("RankInfo"));
-        Assert.Equal(10, PlayerPrefs.GetInt("Gems"));
-        Assert.Equal(3, PlayerPrefs.GetInt("Level"));
-        Assert.Equal(580f, PlayerPrefs.GetFloat("OverallMetersCheckpoint"));
+        Assert.Equal(5, PlayerPrefs.GetInt("Gems"));
+        Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+        Assert.Equal(230f, PlayerPrefs.GetFloat("OverallMetersCheckpoint"));
         HostDriver.NoErrors();
     }
 }

@@ -6,7 +6,7 @@ public class TrafficTests
 {
     static EnemyCarScript[] Traffic()
     {
-        return Object.FindObjectsOfType<EnemyCarScript>();
+        return Object.FindObjectsOfType<EnemyCarScript>().Where(e => e.CompareTag("EnemyCar")).ToArray();
     }
 
     static int SpawningBlocks()

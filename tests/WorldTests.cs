@@ -15,7 +15,7 @@ public class WorldTests
         HostDriver d = new HostDriver();
         PlayerPrefs.SetFloat("OverallMetersCheckpoint", 1000f);
         d.Run();
-        Assert.All(Roads().Where(r => r.name.EndsWith("(Clone)")), r => Assert.StartsWith("City", r.name));
+        Assert.All(Roads().Where(r => r.name.EndsWith("(Clone)")), r => Assert.StartsWith("Hills", r.name));
         float ahead = Roads().Min(r => r.transform.position.x);
         Assert.InRange(ahead, d.Car.transform.position.x - 330f, d.Car.transform.position.x - 300f);
         Assert.Contains("1100 m", Object.FindObjectsOfType<TextMesh>().Select(t => t.text));
@@ -45,7 +45,7 @@ public class WorldTests
 
         PlayerPrefs.SetInt("Level", 3);
         d.Run();
-        Assert.All(Roads().Where(r => r.name.EndsWith("(Clone)")), r => Assert.StartsWith("Hills", r.name));
+        Assert.All(Roads().Where(r => r.name.EndsWith("(Clone)")), r => Assert.StartsWith("City", r.name));
         Assert.Equal("3", d.Text("NextRegionText"));
         d.Do("wait 4.5");
         Assert.Null(d.Text("NextRegionText"));

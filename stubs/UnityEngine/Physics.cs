@@ -135,7 +135,7 @@ namespace UnityEngine
 
         static void Deliver(Collider receiver, string message, object argument)
         {
-            if (!receiver)
+            if (!receiver || !receiver.gameObject.activeInHierarchy)
             {
                 return;
             }
