@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using static SceneKit;
@@ -50,6 +51,42 @@ public static class MenuScene
         ads.receiveRewardButton = Button("ReceiveReward", main.transform, () => { }, "RECEIVE");
         Hidden(ads.receiveRewardButton.gameObject);
         CheatsScene.Wallet(canvas);
+        Arrow(canvas, shop, GameObject.Find("GarageBack"), play.gameObject);
+    }
+
+    /// <summary>
+    /// The `shopCars` scene: the tutorial garage, where the upgrades the tutorial asks for are free.
+    /// </summary>
+    public static void BuildShopTutorial()
+    {
+        MainMenuScript menu = Camera("Main Camera").AddComponent<MainMenuScript>();
+        menu.levelBlacker = Blacker(null);
+        Transform canvas = Ui("Canvas", null).transform;
+        ShopTutorialScript tutorial = Obj("ShopTutorial", canvas).AddComponent<ShopTutorialScript>();
+        ShopManagerScript shop = Garage(canvas);
+        shop.buyForFree = true;
+        tutorial.btnPlay = Button("TutorialPlay", canvas, tutorial.PlayGame, "PLAY");
+        tutorial.insaneImg = Ui("InsaneBought", canvas).AddComponent<Image>();
+        tutorial.recupImg = Ui("RecuperationBought", canvas).AddComponent<Image>();
+        BuyButton(shop, "insane mode").onClick.AddListener(() => tutorial.Buy("InsaneMode"));
+        BuyButton(shop, "recuperation").onClick.AddListener(() => tutorial.Buy("Recuperation"));
+        tutorial.arrowScript = Arrow(canvas, shop, tutorial.btnPlay.gameObject, tutorial.btnPlay.gameObject);
+        CheatsScene.Wallet(canvas);
+    }
+
+    static Button BuyButton(ShopManagerScript shop, string item)
+    {
+        return shop.transform.parent.GetComponentsInChildren<ShopItemValueScript>().First(v => v.myName == item).myButton;
+    }
+
+    static TutArrowScript Arrow(Transform parent, ShopManagerScript shop, GameObject openPlay, GameObject play)
+    {
+        TutArrowScript arrow = Label("TutArrow", parent, "<--").gameObject.AddComponent<TutArrowScript>();
+        arrow.insaneTarget = BuyButton(shop, "insane mode").gameObject;
+        arrow.recupTarget = BuyButton(shop, "recuperation").gameObject;
+        arrow.openPlayTarget = openPlay;
+        arrow.playTarget = play;
+        return arrow;
     }
 
     static GameObject Options(Transform parent)

@@ -10,6 +10,7 @@ public static class Scenes
         Engine.RegisterScene("cheats", CheatsScene.Build);
         Engine.RegisterScene("menuNew", MenuScene.Build);
         Engine.RegisterScene("menu", MenuScene.Build);
+        Engine.RegisterScene("shopCars", MenuScene.BuildShopTutorial);
         foreach (string name in new[] { "default", "tutorial1", "tutorial2", "tutorial3" })
         {
             Engine.RegisterScene(name, GameplayScene.Build);

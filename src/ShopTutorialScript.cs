@@ -56,6 +56,9 @@ public class ShopTutorialScript : MonoBehaviour
     }
     void UpdateButtons()
     {
+        btnPlay.interactable = stage == "pressPlay" || stage == "tutorialDone" || (boughtInsane && boughtRecup);
+        insaneImg.enabled = boughtInsane;
+        recupImg.enabled = boughtRecup;
     }
 
     // Update is called once per frame

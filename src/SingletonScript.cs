@@ -37,7 +37,7 @@ public class SingletonScript : MonoBehaviour {
             //Handle FB.Init
             FB.Init();
         }
-
+        StartCoroutine(CheckGDPR());
     }
     public void OnApplicationPause(bool pause) {
         // Check the pauseStatus to see if we are in the foreground
