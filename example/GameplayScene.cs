@@ -9,10 +9,9 @@ using static SceneKit;
 /// </summary>
 public static class GameplayScene
 {
-    public const int CarLayer = 9;
-    public const int GroundLayer = 10;
-    public const int ObstacleLayer = 12;
-    public const float BlockLength = 30f;
+    const int CarLayer = 9;
+    const int GroundLayer = 10;
+    const float BlockLength = 30f;
 
     public static void Build()
     {
@@ -57,9 +56,9 @@ public static class GameplayScene
 
         Powerups(canvas);
         DriveScript car = Car();
-        ScoreAndMenus(camera, car, canvas);
+        TapToPlayScript tap = ScoreAndMenus(camera, car, canvas);
         Hud(car, canvas);
-        Road(car, canvas);
+        tap.generateRoad = Road(car, canvas);
     }
 
     static void Powerups(Transform canvas)
@@ -219,7 +218,7 @@ public static class GameplayScene
         script.breakingObject = Obj("BrakeGlow" + id, model.transform);
     }
 
-    static void ScoreAndMenus(GameObject camera, DriveScript car, Transform canvas)
+    static TapToPlayScript ScoreAndMenus(GameObject camera, DriveScript car, Transform canvas)
     {
         ScoreScript score = camera.AddComponent<ScoreScript>();
         score.bestScoreText = Label("BestScore", canvas);
@@ -279,6 +278,7 @@ public static class GameplayScene
         car.noThanksText.text = "No thanks";
         car.noThanksText.enabled = false;
         Obj("Singleton").AddComponent<SingletonScript>();
+        return tap;
     }
 
     static void Hud(DriveScript car, Transform canvas)
@@ -313,18 +313,18 @@ public static class GameplayScene
         car.tutorialPanelObject = Hidden(Ui("TutorialPanel", canvas));
     }
 
-    static void Road(DriveScript car, Transform canvas)
+    static GenerateRoadScript Road(DriveScript car, Transform canvas)
     {
         GenerateRoadScript road = Obj("RoadGenerator", car.transform).AddComponent<GenerateRoadScript>();
         road.levelsToNextRegion = 3;
         road.nextRegionSign = Ui("NextRegionSign", canvas);
         Label("NextRegionText", road.nextRegionSign.transform);
         road.finishObject = Finish();
-        road.regions = new[] { Region("Hills", 0f, false), Region("City", 1f, true) };
-        FindObjectOfTapToPlay().generateRoad = road;
+        GameObject[] traffic = { EnemyCar("Van", 5f, 7f), EnemyCar("Hatch", 6f, 8f) };
+        road.regions = new[] { Region("Hills", 0f, false, traffic), Region("City", 1f, true, traffic) };
 
-        Block(Obj("StartBlock0"), false, false).transform.position = new Vector3(BlockLength, 0f, 0f);
-        GameObject start = Block(Obj("StartBlock1"), false, false);
+        Block(Obj("StartBlock0"), traffic, false, false).transform.position = new Vector3(BlockLength, 0f, 0f);
+        GameObject start = Block(Obj("StartBlock1"), traffic, false, false);
         Object.Instantiate(GreenLane(), start.transform).transform.localPosition = Vector3.zero;
         Object.Instantiate(Oil(), new Vector3(-70f, 0f, 1.75f), Quaternion.identity);
         Object.Instantiate(Coin(), new Vector3(-20f, 0f, -1.75f), Quaternion.identity);
@@ -342,16 +342,12 @@ public static class GameplayScene
         color.fogColor = Color.grey;
         color.distance = 150f;
         color.showingDistance = 50f;
+        return road;
     }
 
-    static TapToPlayScript FindObjectOfTapToPlay()
+    static BlocksRegion Region(string name, float order, bool junctions, GameObject[] traffic)
     {
-        return GameObject.Find("TapToPlayManager").GetComponent<TapToPlayScript>();
-    }
-
-    static BlocksRegion Region(string name, float order, bool junctions)
-    {
-        List<GameObject> blocks = new List<GameObject> { Block(Engine.Prefab(name + "Plain"), true, false), Block(Engine.Prefab(name + "Green"), true, true), Block(Engine.Prefab(name + "Green"), true, true) };
+        List<GameObject> blocks = new List<GameObject> { Block(Engine.Prefab(name + "Plain"), traffic, true, false), Block(Engine.Prefab(name + "Green"), traffic, true, true), Block(Engine.Prefab(name + "Green"), traffic, true, true) };
         if (junctions)
         {
             blocks.Add(Crossroad(name + "Crossroad"));
@@ -360,7 +356,7 @@ public static class GameplayScene
         return new BlocksRegion { Name = name, Enabled = true, OrderNumber = order, Blocks = blocks.ToArray() };
     }
 
-    static GameObject Block(GameObject block, bool enemies, bool green)
+    static GameObject Block(GameObject block, GameObject[] traffic, bool enemies, bool green)
     {
         block.tag = "Road";
         block.layer = GroundLayer;
@@ -372,7 +368,7 @@ public static class GameplayScene
         SpawnEnemiesOnRoadScript spawner = block.AddComponent<SpawnEnemiesOnRoadScript>();
         spawner.spawnEnemies = enemies;
         spawner.enemyCount = 1;
-        spawner.enemies = new[] { EnemyCar("Van", 5f, 7f), EnemyCar("Hatch", 6f, 8f) };
+        spawner.enemies = traffic;
         if (green)
         {
             block.AddComponent<SpawnGreenLineScript>().greenLinePrefab = GreenLane();

@@ -71,6 +71,14 @@ public class DrivingTests
         d.Do("press RightShift", "wait 0.1", "release RightShift");
         Assert.False(d.Car.instantPedal);
 
+        Assert.True(d.DriveUntil(() => d.Kmh > 25f, 5f));
+        speed = d.Kmh;
+        Engine.Touch(new Vector2(500f, 1200f), TouchPhase.Began);
+        d.Do("wait 0.016");
+        Engine.Touch(new Vector2(500f, 700f), TouchPhase.Moved);
+        d.Do("wait 0.016");
+        Assert.True(d.Kmh < speed - 10f);
+
         PlayerPrefs.SetFloat("CarStatsInsaneMode", 0.5f);
         d.Run().Drive(1f);
         d.Do("press RightShift", "wait 0.1", "release RightShift");

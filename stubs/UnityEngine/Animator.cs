@@ -1,5 +1,6 @@
-// Stand-in for the Unity engine's Animator: it keeps bools and triggers. There are no clips; a
-// scene gives a parameter an AnimationClipEvent in place of the clip's animation event.
+// Stand-in for the Unity engine's Animator: it keeps bools and triggers (a trigger until its clip
+// has played). There are no clips; a scene gives a parameter an AnimationClipEvent in place of the
+// clip's animation event.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -49,11 +50,6 @@ namespace UnityEngine
                 triggers.Add(name);
             }
             Play(name);
-        }
-
-        public void ResetTrigger(string name)
-        {
-            triggers.Remove(name);
         }
 
         void Play(string parameter)

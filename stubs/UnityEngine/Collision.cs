@@ -3,8 +3,6 @@ namespace UnityEngine
 {
     public class Collision
     {
-        public Collider collider { get; internal set; }
-        public Rigidbody rigidbody { get; internal set; }
         public GameObject gameObject { get; internal set; }
 
         public Transform transform

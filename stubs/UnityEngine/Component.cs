@@ -57,10 +57,5 @@ namespace UnityEngine
         {
             return owner.CompareTag(tag);
         }
-
-        public void SendMessage(string methodName, object value = null)
-        {
-            owner.SendMessage(methodName, value);
-        }
     }
 }

@@ -120,7 +120,7 @@ namespace UnityEngine
             Build(scenes[name]);
         }
 
-        public static void Build(Action build)
+        internal static void Build(Action build)
         {
             building++;
             try

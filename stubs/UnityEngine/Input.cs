@@ -31,11 +31,6 @@ namespace UnityEngine
             return frameTouches[index];
         }
 
-        public static bool GetKey(KeyCode key)
-        {
-            return held.Contains(key);
-        }
-
         public static bool GetKeyDown(KeyCode key)
         {
             return down.Contains(key);

@@ -14,13 +14,6 @@ namespace UnityEngine
             this.name = name;
         }
 
-        public Material(Material source)
-        {
-            name = source.name;
-            color = source.color;
-            floats = new Dictionary<string, float>(source.floats);
-        }
-
         public void SetFloat(string property, float value)
         {
             floats[property] = value;

@@ -154,7 +154,7 @@ namespace UnityEngine
                 return;
             }
             Rigidbody rb = other.attachedRigidbody;
-            Deliver(receiver, "OnCollisionEnter", new Collision { collider = other, rigidbody = rb, gameObject = rb ? rb.gameObject : other.gameObject });
+            Deliver(receiver, "OnCollisionEnter", new Collision { gameObject = rb ? rb.gameObject : other.gameObject });
         }
     }
 }

@@ -1,10 +1,9 @@
-// Stand-in for the Unity engine's Renderer: switched on or off, with its own copy of its material
-// made on first use, as the engine does.
+// Stand-in for the Unity engine's Renderer: switched on or off, with a material of its own made on
+// first use, as the engine makes one for each renderer.
 namespace UnityEngine
 {
     public class Renderer : Behaviour
     {
-        public Material sharedMaterial;
         [System.NonSerialized]
         Material instance;
 
@@ -14,11 +13,10 @@ namespace UnityEngine
             {
                 if (instance == null)
                 {
-                    instance = sharedMaterial == null ? new Material("Default") : new Material(sharedMaterial);
+                    instance = new Material("Default");
                 }
                 return instance;
             }
-            set { instance = value; }
         }
     }
 }

@@ -171,29 +171,20 @@ namespace UnityEngine
 
         public void SetAsFirstSibling()
         {
-            Siblings().Remove(this);
-            Siblings().Insert(0, this);
+            if (parentTransform != null)
+            {
+                parentTransform.children.Remove(this);
+                parentTransform.children.Insert(0, this);
+            }
         }
 
         public void SetAsLastSibling()
         {
-            Siblings().Remove(this);
-            Siblings().Add(this);
-        }
-
-        public int GetSiblingIndex()
-        {
-            return Siblings().IndexOf(this);
-        }
-
-        List<Transform> Siblings()
-        {
             if (parentTransform != null)
             {
-                return parentTransform.children;
+                parentTransform.children.Remove(this);
+                parentTransform.children.Add(this);
             }
-            List<Transform> roots = new List<Transform>();
-            return roots;
         }
 
         public IEnumerator GetEnumerator()
