@@ -23,6 +23,9 @@ public static class MenuScene
         switching.shopPartsEnable = new[] { PowerupShop(canvas) };
         Button("GarageBack", shop.transform.parent, switching.OpenMain, "BACK");
         Button("ShopBack", switching.shopPartsEnable[0].transform, switching.OpenMain, "BACK");
+        LostMenuScript reload = menu.gameObject.AddComponent<LostMenuScript>();
+        reload.levelBlacker = menu.levelBlacker;
+        GameObject.Find("ResetShop").GetComponent<Button>().onClick.AddListener(() => reload.LoadLevel("shop"));
 
         menu.bestScoreText = Label("BestScore", main.transform).gameObject;
         menu.coinsText = Label("MenuCoins", main.transform).gameObject;

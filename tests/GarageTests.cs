@@ -65,10 +65,18 @@ public class GarageTests
         Assert.True(d.Car.allowInstantPedal);
         Assert.False(d.Car.allowRecuperation);
 
-        d.Do("load menuNew", "click OpenGarage", "wait 0.1", "click ResetShop", "wait 0.1");
+        PlayerPrefs.SetInt("ShopPwrLevelGreenLine", 1);
+        d.Do("load menuNew", "click OpenGarage", "click NextCar", "wait 0.1", "click ResetShop", "wait 1");
         Assert.Equal("0", d.Text("Coins"));
         Assert.False(PlayerPrefs.HasKey("CarSelected"));
-        Assert.False(PlayerPrefs.HasKey("ShopLevelbattery0"));
+        Assert.Equal("Hatchback", d.Text("CarName"));
+        Assert.Equal("30 kWh", d.Text("BatteryValue"));
+        Assert.Equal("NOT ACTIVE", d.Text("InsaneModeValue"));
+        PlayerPrefs.SetInt("Coins", 100);
+        d.Do("click BuyBattery", "wait 0.1");
+        Assert.Equal("40 kWh", d.Text("BatteryValue"));
+        d.Do("click GarageBack", "click OpenShop", "wait 0.1", "click Select_greenLine", "wait 0.1");
+        Assert.Equal("Green Line (1/4)", d.Text("PwrName"));
         HostDriver.NoErrors();
     }
 

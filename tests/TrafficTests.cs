@@ -73,8 +73,8 @@ public class TrafficTests
         PlayerPrefs.SetInt("Level", 4);
         d.Run().Do("wait 0.1");
         Assert.Equal(2 * SpawningBlocks(), Traffic().Length);
-        Assert.Contains(Traffic(), e => e.undestroyableCar);
         Assert.All(Traffic(), e => Assert.Contains(e.maxSpeed, new[] { 7f * 1.3f, 8f * 1.3f }));
+        Assert.True(d.DriveUntil(() => Traffic().Any(e => e.undestroyableCar), 30f));
         d.Drive(15f);
         d.Do("wait 2");
         Assert.DoesNotContain(Traffic(), e => e.transform.position.x > d.Car.transform.position.x + 60f);

@@ -109,7 +109,8 @@ public class TutorialTests
     public void J23_ConsentAndAnalytics()
     {
         HostDriver d = new HostDriver();
-        d.Do("load menuNew", "wait 0.1");
+        d.Do("load menuNew", "load default", "wait 0.1");
+        Assert.Single(Engine.Log.FindAll(l => l == "AppLovin.InitializeSdk"));
         Assert.Contains("FB.Init", Engine.Log);
         Assert.Contains("FB.ActivateApp", Engine.Log);
         Assert.StartsWith("Please read...", d.Text("GDPRPopup"));

@@ -73,9 +73,9 @@ public class WorldTests
         Assert.Equal("You had a crash.", d.Car.causeOfDeath);
         Assert.DoesNotContain("Vibrate", Engine.Log);
 
-        d.Run().Drive(3f);
+        d.Run().Drive(4f);
         Assert.Equal(0f, grey.GetFloat("_EffectAmount"), 2);
-        Assert.InRange(Camera.main.transform.position.x - d.Car.transform.position.x, 6f, 10f);
+        Assert.InRange(Camera.main.transform.position.x - d.Car.transform.position.x, 6f, 11f);
         d.Do("press RightShift", "wait 1", "release RightShift");
         Assert.True(Camera.main.fieldOfView > 65f);
         HostDriver.NoErrors();

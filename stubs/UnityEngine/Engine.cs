@@ -89,6 +89,7 @@ namespace UnityEngine
         {
             SceneManagement.SceneManager.LoadScene(name);
             FlushSceneLoad();
+            FlushDestroys();
         }
 
         internal static void RequestScene(string name)
