@@ -170,6 +170,7 @@ public static class GameplayScene
         Obj("CrashSmoke", go.transform, typeof(ParticleSystem)).tag = "CarCrashSmoke";
         ds.energySprite = new Sprite("EnergyPowerup");
         ds.coinPickupParticle = Engine.Prefab("CoinPickup", typeof(ParticleSystem));
+        ds.killerExplosionParticles = Engine.Prefab("KillerExplosion", typeof(ParticleSystem));
         GameObject shield = Obj("Shield", go.transform, typeof(Rigidbody), typeof(MeshRenderer));
         shield.GetComponent<Rigidbody>().isKinematic = true;
         CapsuleCollider bubble = shield.AddComponent<CapsuleCollider>();

@@ -67,8 +67,8 @@ public class TrafficTests
         Assert.Equal(15f, ScoreScript.instance.score);
         Assert.Single(Object.FindObjectsOfType<ScoreTextScript>());
         d.SlowCarAhead(true);
-        d.Do("wait 1");
-        Assert.Equal("You had a crash.", d.Car.causeOfDeath);
+        d.Do("wait 1", "click NoThanks", "wait 0.1");
+        Assert.Equal("You had a crash.", d.Text("CauseOfDeath"));
 
         PlayerPrefs.SetInt("Level", 4);
         d.Run().Do("wait 0.1");
@@ -76,7 +76,7 @@ public class TrafficTests
         Assert.All(Traffic(), e => Assert.Contains(e.maxSpeed, new[] { 7f * 1.3f, 8f * 1.3f }));
         Assert.True(d.DriveUntil(() => Traffic().Any(e => e.undestroyableCar), 30f));
         d.Drive(15f);
-        d.Do("wait 2");
+        d.Until(() => Time.frameCount % 100 == 0, 2f);
         Assert.DoesNotContain(Traffic(), e => e.transform.position.x > d.Car.transform.position.x + 60f);
         HostDriver.NoErrors();
     }
