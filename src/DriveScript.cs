@@ -289,7 +289,7 @@ public class DriveScript : MonoBehaviour
     {
         if (closestRoad)
         {
-            isAtCrossroad = false;
+            isAtCrossroad = isFirstOnCrossroad;
         }
         // Manages velocity, gravity pulling, braking etc.
         if (!gameOver)

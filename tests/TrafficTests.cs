@@ -35,6 +35,13 @@ public class TrafficTests
         Assert.Null(GameObject.Find("CrashCar(Clone)"));
         d.RunStandingStill().Do("wait 6");
         Assert.Equal("You had a crash.", d.Car.causeOfDeath);
+
+        PlayerPrefs.SetInt("Level", 3);
+        d.RunStandingStill();
+        GameObject.Find("CrossroadEntry").transform.position = d.Car.transform.position;
+        d.Do("wait 5");
+        Assert.Null(d.Text("NotDrivingPanel animator"));
+        Assert.Null(GameObject.Find("CrashCar(Clone)"));
         HostDriver.NoErrors();
     }
 
