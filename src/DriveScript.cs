@@ -1143,7 +1143,6 @@ public class DriveScript : MonoBehaviour
             dbps.enabled = false;
         }
         lostMenu = null;
-        PlayerPrefs.SetFloat("OverallMetersCheckpoint", overallMetersCheckpoint + lastCheckpoint);
         lostCauseOfDeathText.text = causeOfDeath;
         int displaySc = ScoreScript.instance.displayScore;
         lostScoreObject.GetComponent<Text>().text = "Score: " + displaySc;
@@ -1158,6 +1157,13 @@ public class DriveScript : MonoBehaviour
         lostHighScoreObject.GetComponent<Text>().text = "Best: " + highScore;
         gameOver = true;
         timeOfDeath = Time.time;
+    }
+    void OnDestroy()
+    {
+        if (startedDriving)
+        {
+            PlayerPrefs.SetFloat("OverallMetersCheckpoint", overallMetersCheckpoint + lastCheckpoint);
+        }
     }
     public void StartGame()
     {
@@ -1240,7 +1246,6 @@ public class DriveScript : MonoBehaviour
         {
             LevelManagerScript.instance.CheckForNewLevelAndLevelUp();
         }
-        PlayerPrefs.SetFloat("OverallMetersCheckpoint", overallMetersCheckpoint + lastCheckpoint);
         // Nothing in this method sets this string, so the crash physics run for every cause that
         // reaches here.
         if (causeOfDeath != "Level complete.")

@@ -125,10 +125,19 @@ public class ScoreTests
         Assert.True(d.DriveUntil(() => d.Car.gameOver, 60f));
         Assert.Equal("Checkpoint: 300 m", d.Text("CheckpointText"));
         Assert.Equal("checkpoint", d.Text("CheckpointPanel animator"));
-        Assert.Equal(300f, PlayerPrefs.GetFloat("OverallMetersCheckpoint"));
         d.Do("wait 3");
         Assert.Equal("Rank 2 unlocked!", d.Text("CheckpointText"));
+        d.Do("wait 3");
+        Assert.Equal("Rank 2 unlocked!", d.Text("CheckpointText"));
+        PlayerPrefs.SetInt("Level", 1);
+        d.Run();
+        Assert.Equal(300f, PlayerPrefs.GetFloat("OverallMetersCheckpoint"));
+        Assert.Contains("400 m", Object.FindObjectsOfType<TextMesh>().Select(t => t.text));
+        Assert.True(d.DriveUntil(() => d.Car.lastCheckpoint > 0, 60f));
+        Assert.Equal("Checkpoint: 600 m", d.Text("CheckpointText"));
 
+        d.Do("load menuNew");
+        Assert.Equal(600f, PlayerPrefs.GetFloat("OverallMetersCheckpoint"));
         PlayerPrefs.SetInt("Level", 1);
         PlayerPrefs.SetFloat("OverallMetersCheckpoint", 230f);
         d.Run();
@@ -144,6 +153,7 @@ public class ScoreTests
         Assert.Null(d.Text("RankInfo"));
         Assert.Equal(5, PlayerPrefs.GetInt("Gems"));
         Assert.Equal(2, PlayerPrefs.GetInt("Level"));
+        d.Do("load menuNew");
         Assert.Equal(230f, PlayerPrefs.GetFloat("OverallMetersCheckpoint"));
         HostDriver.NoErrors();
     }
