@@ -251,17 +251,16 @@ public static class GameplayScene
         lost.levelBlacker = Blacker(canvas);
 
         car.lostMenu = Hidden(Ui("LostMenu", canvas));
-        Transform lostMenu = car.lostMenu.transform;
-        car.lostScreenMainText = Label("LostTitle", lostMenu, "Game over");
-        car.lostCauseOfDeathText = Label("CauseOfDeath", lostMenu);
-        car.lostScoreObject = Label("LostScore", lostMenu).gameObject;
-        car.lostHighScoreObject = Label("LostBest", lostMenu).gameObject;
-        car.lostNewBestObject = Hidden(Label("NewBest", lostMenu, "NEW BEST!").gameObject);
-
         TapToPlayScript tap = Obj("TapToPlayManager").AddComponent<TapToPlayScript>();
         tap.screen = Ui("TapToPlayScreen", canvas);
         Button("TapToPlay", tap.screen.transform, tap.TapToPlay, "TAP TO PLAY");
         tap.winMenu = Hidden(Ui("WinMenu", canvas));
+        Transform endMenu = tap.winMenu.transform;
+        car.lostScreenMainText = Label("LostTitle", endMenu, "Game over");
+        car.lostCauseOfDeathText = Label("CauseOfDeath", endMenu);
+        car.lostScoreObject = Label("LostScore", endMenu).gameObject;
+        car.lostHighScoreObject = Label("LostBest", endMenu).gameObject;
+        car.lostNewBestObject = Hidden(Label("NewBest", endMenu, "NEW BEST!").gameObject);
         tap.winForm = Label("WinTitle", tap.winMenu.transform, "LEVEL COMPLETE").gameObject;
         tap.lostForm = Label("TryAgainTitle", tap.winMenu.transform, "TRY AGAIN").gameObject;
         Button("Restart", tap.winMenu.transform, lost.RestartLevel, "AGAIN");

@@ -52,7 +52,7 @@ public class DrivingTests
         d.Do("press LeftArrow", "wait 0.1", "release LeftArrow");
         Assert.True(d.Car.onOil);
         Assert.Contains("Enabling", Engine.Log);
-        d.Do("wait 1", "click NoThanks", "wait 0.1");
+        d.Do("wait 1", "click NoThanks", "wait 1.1");
         Assert.True(d.Car.gameOver);
         Assert.Equal("Stay on the road.", d.Text("CauseOfDeath"));
         HostDriver.NoErrors();

@@ -45,7 +45,7 @@ public class EnergyTests
         Assert.Equal("", d.Car.causeOfDeath);
         d.Do("wait 3");
         d.Car.myEnergy = 0.3f;
-        d.Do("press RightShift", "wait 1", "release RightShift", "click NoThanks", "wait 0.1");
+        d.Do("press RightShift", "wait 1", "release RightShift", "click NoThanks", "wait 1.1");
         Assert.Equal("Out of energy.", d.Text("CauseOfDeath"));
         HostDriver.NoErrors();
     }

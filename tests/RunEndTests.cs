@@ -32,13 +32,13 @@ public class RunEndTests
         d.Do("click NoThanks", "wait 0.1");
         int score = ScoreScript.instance.displayScore;
         Assert.True(score > 0);
-        Assert.Equal("Score: " + score, d.Text("LostScore"));
-        Assert.Equal("Best: " + score, d.Text("LostBest"));
-        Assert.Equal("NEW BEST!", d.Text("NewBest"));
         Assert.Equal(score, PlayerPrefs.GetInt("HighScore"));
         Assert.Null(d.Text("TryAgainTitle"));
         d.Do("wait 1");
         Assert.Equal("TRY AGAIN", d.Text("TryAgainTitle"));
+        Assert.Equal("Score: " + score, d.Text("LostScore"));
+        Assert.Equal("Best: " + score, d.Text("LostBest"));
+        Assert.Equal("NEW BEST!", d.Text("NewBest"));
         Assert.Null(d.Text("WinTitle"));
         d.Do("click ToShop", "wait 0.3");
         Assert.Equal("default", Engine.ActiveScene);
@@ -80,7 +80,7 @@ public class RunEndTests
         d.Do("wait 1.1");
         Assert.Equal("No thanks", d.Text("NoThanksText"));
         Assert.InRange(GameObject.Find("ReviveFill").GetComponent<Image>().fillAmount, 0.2f, 0.3f);
-        d.Do("wait 4");
+        d.Do("wait 5");
         Assert.True(d.Car.gameOver);
         Assert.Null(d.Text("ReviveText"));
         Assert.Equal("You had a crash.", d.Text("CauseOfDeath"));
@@ -100,7 +100,7 @@ public class RunEndTests
         Assert.Null(d.Text("ReviveText"));
 
         Crash(d, 2f);
-        d.Do("click Revive", "send Singleton onAppLovinEventReceived REWARDREJECTED", "wait 0.1");
+        d.Do("click Revive", "send Singleton onAppLovinEventReceived REWARDREJECTED", "wait 1.1");
         Assert.True(d.Car.gameOver);
         Assert.Equal("You had a crash.", d.Text("CauseOfDeath"));
         HostDriver.NoErrors();

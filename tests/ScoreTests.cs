@@ -99,7 +99,6 @@ public class ScoreTests
         Assert.Equal(-d.Car.transform.position.x / 300f, bar.fillAmount, 2);
         Assert.True(d.DriveUntil(() => d.Car.gameOver, 60f));
         Assert.True(d.Car.gameWon);
-        Assert.Equal("Level complete!", d.Car.lostScreenMainText.text);
         Assert.Equal(ScoreScript.instance.displayScore, PlayerPrefs.GetInt("HighScore"));
         Assert.Equal(2, PlayerPrefs.GetInt("Level"));
         Assert.False(Camera.main.GetComponent<CameraMoveScript>().enabled);
@@ -113,6 +112,9 @@ public class ScoreTests
         d.Do("wait 1");
         Assert.Equal("LEVEL COMPLETE", d.Text("WinTitle"));
         Assert.Null(d.Text("TryAgainTitle"));
+        Assert.Equal("Level complete!", d.Text("LostTitle"));
+        Assert.Equal("Score: " + ScoreScript.instance.displayScore, d.Text("LostScore"));
+        Assert.Equal("Best: " + ScoreScript.instance.displayScore, d.Text("LostBest"));
         HostDriver.NoErrors();
     }
 

@@ -58,7 +58,7 @@ public class TrafficTests
 
         d.Drive(2f);
         d.SlowCarAhead();
-        d.Do("wait 1", "click NoThanks", "wait 0.1");
+        d.Do("wait 1", "click NoThanks", "wait 1.1");
         Assert.Equal("You had a crash.", d.Text("CauseOfDeath"));
         Assert.True(d.Car.GetComponent<Animator>().GetBool("dead"));
         Assert.True(d.Car.GetComponentsInChildren<ParticleSystem>().First(p => p.CompareTag("CarCrashSmoke")).isPlaying);
@@ -74,7 +74,7 @@ public class TrafficTests
         Assert.Equal(15f, ScoreScript.instance.score);
         Assert.Single(Object.FindObjectsOfType<ScoreTextScript>());
         d.SlowCarAhead(true);
-        d.Do("wait 1", "click NoThanks", "wait 0.1");
+        d.Do("wait 1", "click NoThanks", "wait 1.1");
         Assert.Equal("You had a crash.", d.Text("CauseOfDeath"));
 
         PlayerPrefs.SetInt("Level", 4);
