@@ -80,9 +80,13 @@ public class GameManagerScript : MonoBehaviour
         return GetClosest(point, "CrossroadCar");
     }
 
+    /// <summary>
+    /// The opposing stream that OpposingCarSpawnerScript spaces, and the player's car, which keeps
+    /// the result from being null.
+    /// </summary>
     public GameObject GetClosestCar(Vector3 point)
     {
-        return GetClosest(point, "Car", "EnemyCar", "CrossroadCar", "OpposingCar");
+        return GetClosest(point, "Car", "OpposingCar");
     }
 
     GameObject GetClosest(Vector3 point, params string[] tags)

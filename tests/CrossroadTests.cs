@@ -82,14 +82,21 @@ public class CrossroadTests
 
         d.Do("click TapToPlay");
         CrossroadScript first = NextCrossroad(d);
-        Assert.True(d.DriveUntil(() => d.Car.transform.position.x < first.transform.position.x + 2f, 30f));
+        int piled = 0;
+        Assert.True(d.DriveUntil(() =>
+        {
+            piled = System.Math.Max(piled, Object.FindObjectsOfType<OpposingCarSpawnerScript>().Max(s => Object.FindObjectsOfType<OpposingCarScript>().Count(v => Vector3.Distance(v.transform.position, s.transform.position + new Vector3(-34f, 0f, s.spawnZ)) < 5f)));
+            return d.Car.transform.position.x < first.transform.position.x + 2f;
+        }, 30f));
+        Assert.Equal(1, piled);
+        d.Car.crossroadRedOnStart = false;
         if (!first.trafficGreen && first.carsCanGo)
         {
             first.SwitchLights();
         }
         Assert.True(d.Until(() => d.Car.crossroadRedOnStart, 3f));
         first.SwitchLights();
-        CrossroadCarScript passer = CrossTraffic().First(c => !AtCrossroad(c));
+        CrossroadCarScript passer = CrossTraffic().Where(c => !AtCrossroad(c)).OrderBy(c => Mathf.Abs(c.defX - d.Car.transform.position.x)).First();
         passer.transform.position = d.Car.transform.position + new Vector3(3f, 0f, 0f);
         HashSet<string> popups = new HashSet<string>();
         Assert.True(d.Until(() =>
@@ -105,6 +112,10 @@ public class CrossroadTests
         {
             second.SwitchLights();
         }
+        foreach (CrossroadCarScript crossing in CrossTraffic().Where(c => Mathf.Abs(c.transform.position.x - d.Car.transform.position.x) < 30f))
+        {
+            Object.Destroy(crossing.gameObject);
+        }
         Assert.True(d.Until(() => d.Car.isFirstOnCrossroad, 3f));
         for (int i = 0; i < 20 && d.Car.nowSpeed > 1f; i++)
         {
@@ -112,6 +123,7 @@ public class CrossroadTests
         }
         Assert.True(d.Until(() => d.Text("AddingScore") == "Perfect Stop!\\n+25 score", 5f));
 
+        Assert.True(d.Until(() => Object.FindObjectsOfType<OpposingCarScript>().Any(o => o.GetComponent<EnemyCarScript>().enabled), 10f));
         OpposingCarScript oncoming = Object.FindObjectsOfType<OpposingCarScript>().First(o => o.GetComponent<EnemyCarScript>().enabled);
         EnemyCarScript traffic = oncoming.GetComponent<EnemyCarScript>();
         Assert.True(traffic.opposing);

@@ -93,7 +93,8 @@ public class HostDriver
             {
                 target = new[] { Car.line, Car.line - 1, Car.line + 1 }.FirstOrDefault(l => l >= 0 && l < Car.lineCount && !Blocked(l), Car.line);
             }
-            string key = target == Car.line || Near("Oil", Car.line, -4f, 8f) ? null : target > Car.line ? "RightArrow" : "LeftArrow";
+            bool crossing = GameObject.FindGameObjectsWithTag("CrossroadCar").Any(v => Car.transform.position.x - v.transform.position.x > 0f && Car.transform.position.x - v.transform.position.x < 10f && Mathf.Abs(v.transform.position.z - Car.transform.position.z) < 5f);
+            string key = crossing ? "DownArrow" : target == Car.line || Near("Oil", Car.line, -4f, 8f) ? null : target > Car.line ? "RightArrow" : "LeftArrow";
             if (key != null)
             {
                 Do("press " + key);
