@@ -317,7 +317,7 @@ public static class GameplayScene
     {
         GenerateRoadScript road = Obj("RoadGenerator", car.transform).AddComponent<GenerateRoadScript>();
         road.levelsToNextRegion = 3;
-        road.nextRegionSign = Ui("NextRegionSign", canvas);
+        road.nextRegionSign = Hidden(Ui("NextRegionSign", canvas));
         Label("NextRegionText", road.nextRegionSign.transform);
         road.finishObject = Finish();
         GameObject[] traffic = { EnemyCar("Van", 5f, 7f), EnemyCar("Hatch", 6f, 8f) };

@@ -124,7 +124,7 @@ public class GenerateRoadScript : MonoBehaviour {
 		int nowLevel = LevelFillScript.instance.nowLevel;
 		if (nowLevel % levelsToNextRegion != 0 || nowLevel == 0)
 			return;
-		Text nextRegionText = nextRegionSign.GetComponentInChildren<Text> ();
+		Text nextRegionText = nextRegionSign.GetComponentInChildren<Text> (true);
 		if (nextRegionText) {
 			nextRegionText.text = nowLevel.ToString ();
 		} else {

@@ -21,7 +21,7 @@ public class WorldTests
         Assert.Contains("1100 m", Object.FindObjectsOfType<TextMesh>().Select(t => t.text));
         Assert.Equal(-325f, GameObject.Find("Finish(Clone)").transform.position.x);
         Assert.Equal(-300f, GameObject.Find("FinishLine").transform.position.x);
-        Assert.Equal("", d.Text("NextRegionText"));
+        Assert.Null(d.Text("NextRegionText"));
         d.Do("wait 0.1");
         GreenLineScript lane = Object.FindObjectsOfType<GreenLineScript>().First();
         Assert.Equal(20f, lane.min);
