@@ -951,6 +951,7 @@ public class DriveScript : MonoBehaviour
             CameraEffectsScript.instance.StartShake(0.1f);
             EnemyCarScript enemyCS = collision.gameObject.GetComponent<EnemyCarScript>();
             EnemyCarScript parentECS = collision.transform.gameObject.GetComponentInParent<EnemyCarScript>();
+            bool destroyedByOther = enemyCS && enemyCS.beingDestroyed && !enemyCS.collidedWithPlayer;
             if (parentECS)
             {
                 crashedCarScript = parentECS;
@@ -968,7 +969,7 @@ public class DriveScript : MonoBehaviour
                 // Cars are keyed by the instance ID of their root object, so hits on several
                 // colliders of the same car count once.
                 death |= killedCars.Contains(collision.transform.root.gameObject.GetInstanceID().ToString());
-                death |= (ecs.beingDestroyed && !ecs.collidedWithPlayer);
+                death |= destroyedByOther;
             }
             if (!death)
             {

@@ -77,6 +77,14 @@ public class TrafficTests
         d.Do("wait 1", "click NoThanks", "wait 1.1");
         Assert.Equal("You had a crash.", d.Text("CauseOfDeath"));
 
+        d.Run().Drive(2f);
+        Assert.True(d.Until(() => !d.Car.instantPedal, 3f));
+        EnemyCarScript thrown = d.SlowCarAhead();
+        thrown.StartDestroyingCar();
+        d.Do("wait 1", "click NoThanks", "wait 1.1");
+        Assert.True(thrown.collidedWithPlayer);
+        Assert.False(d.Car.gameOver);
+
         PlayerPrefs.SetInt("Level", 4);
         d.Run().Do("wait 0.1");
         Assert.Equal(2 * SpawningBlocks(), Traffic().Length);
