@@ -135,11 +135,13 @@ public class CrossroadScript : MonoBehaviour {
 
             if (GameManagerScript.instance.GetClosestCrossroadCar(pos)) {
                 // This keeps drawing new positions until one is carsDistance away from the closest
-                // car. It does not end if no such spot exists in the Z range.
-                while ((Vector3.Distance(GameManagerScript.instance.GetClosestCrossroadCar(pos).transform.position, pos) < carsDistance)) {
+                // car. After 100 draws the car is left out, as the Z range may hold no such spot.
+                int draws = 0;
+                while ((Vector3.Distance(GameManagerScript.instance.GetClosestCrossroadCar(pos).transform.position, pos) < carsDistance) && draws++ < 100) {
                     pos = GetRandomPos(line);
                     pos.z = (pos.z < 15 && pos.z > -15) ? 15 : pos.z;
                 }
+                if (draws > 100) { continue; }
             }
             SpawnCar(pos, line, Random.Range(0, enemies.Length));
         }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
+using System.Threading.Tasks;
 using UnityEngine;
 using Xunit;
 
@@ -132,6 +133,13 @@ public class CrossroadTests
         d.Do("wait 0.5");
         Assert.True(oncoming.transform.position.x > x);
         Assert.Equal(GameManagerScript.instance.GetLineZ(traffic.line), oncoming.transform.position.z, 0);
+
+        second.minZ = second.maxZ = 20f;
+        second.minCarsCount = second.maxCarsCount = 4;
+        Vector3 far = second.transform.position + new Vector3(-3000f, 0f, 0f);
+        Object.Instantiate(second.gameObject, far, Quaternion.identity);
+        Assert.True(Task.Run(() => d.Do("wait 0.02")).Wait(5000));
+        Assert.InRange(CrossTraffic().Count(c => Mathf.Abs(c.transform.position.x - far.x) < 30f), 1, 2);
         HostDriver.NoErrors();
     }
 }
