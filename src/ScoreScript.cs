@@ -96,8 +96,8 @@ public class ScoreScript : MonoBehaviour
 
 		if(!gameOver){
 			// Distance score grows as x decreases, so progress is toward negative x. It is also
-			// scaled by frame time and both multipliers.
-			metersPassedScore += (lastX - car.transform.position.x) * Time.deltaTime * myPerfectMultiplier *  levelScoreMultiplier;
+			// scaled by both multipliers.
+			metersPassedScore += (lastX - car.transform.position.x) * myPerfectMultiplier *  levelScoreMultiplier;
 		}
 		// lastX is updated even after game over, so the distance covered during that time is never
 		// credited.

@@ -66,7 +66,11 @@ public class ScoreTests
         Assert.Null(GameObject.Find("LevelBarParticles"));
 
         float events = ScoreScript.instance.score;
-        Assert.Equal(Mathf.RoundToInt(events + (float)typeof(ScoreScript).GetField("metersPassedScore", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(ScoreScript.instance)).ToString(), d.Text("Score"));
+        System.Reflection.FieldInfo metersPassed = typeof(ScoreScript).GetField("metersPassedScore", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        Assert.Equal(Mathf.RoundToInt(events + (float)metersPassed.GetValue(ScoreScript.instance)).ToString(), d.Text("Score"));
+        float meters = (float)metersPassed.GetValue(ScoreScript.instance), x = d.Car.transform.position.x;
+        d.Do("wait 1");
+        Assert.Equal((x - d.Car.transform.position.x) * LevelFillScript.instance.NowLevel().ScoreMultiplier, (float)metersPassed.GetValue(ScoreScript.instance) - meters, 1);
         HostDriver.NoErrors();
     }
 
