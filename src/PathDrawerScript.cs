@@ -27,8 +27,9 @@ public class PathDrawerScript : MonoBehaviour
     // Update is called once per frame
     void Update() {
         if (drawPath) {
-            // One point is added per frame and none are ever removed, so a trail keeps growing
-            // until ResetDrawers runs.
+            // One point is added per frame, and a new skid starts a new trail.
+            if (!lastDraw)
+                ResetDrawers();
             positionsR.Add(gm.GetPointOnRoad(wheelR.transform.position) + offset);
             positionsL.Add(gm.GetPointOnRoad(wheelL.transform.position) + offset);
 
@@ -45,7 +46,8 @@ public class PathDrawerScript : MonoBehaviour
         // cut short.
         CancelInvoke();
         drawPath = true;
-        // Old trails are cleared only while this component is disabled.
+        // Update, which clears the old trail when a new skid starts, does not run while this
+        // component is disabled.
         if (!enabled)
             ResetDrawers();
         Invoke("DisableDrawing", drawTime);

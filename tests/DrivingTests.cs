@@ -85,6 +85,13 @@ public class DrivingTests
         Assert.True(d.Car.instantPedal);
         d.Do("wait 3");
         Assert.False(d.Car.instantPedal);
+
+        PathDrawerScript path = d.Car.GetComponent<PathDrawerScript>();
+        d.Do(d.Car.line > 0 ? "press LeftArrow" : "press RightArrow", "wait 0.3", "release LeftArrow", "release RightArrow", "press DownArrow", "wait 0.5", "release DownArrow");
+        Assert.True(path.pathDrawerR.GetComponent<LineRenderer>().positionCount > 20);
+        Assert.True(d.DriveUntil(() => !path.drawPath, 5f));
+        d.Do("press DownArrow", "wait 0.016", "release DownArrow");
+        Assert.Equal(1, path.pathDrawerR.GetComponent<LineRenderer>().positionCount);
         HostDriver.NoErrors();
     }
 }
