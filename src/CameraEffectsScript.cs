@@ -54,11 +54,14 @@ public class CameraEffectsScript : MonoBehaviour {
             if (nowShakeTime <= 0)
             {
                 shaking = false;
-                cms.effectsOffset = Vector3.zero;
+                cms.effectsOffset = nitroOn ? nitroPosAdd : Vector3.zero;
             }
-            // Offset shrinks linearly with remaining time: halfway through the shake it is half of
-            // nowShakeStrength.
-            cms.effectsOffset = Random.insideUnitSphere * nowShakeTime / shakeTime * nowShakeStrength;
+            else
+            {
+                // Offset shrinks linearly with remaining time: halfway through the shake it is half
+                // of nowShakeStrength.
+                cms.effectsOffset = Random.insideUnitSphere * nowShakeTime / shakeTime * nowShakeStrength;
+            }
         }
 
         if (allowBlackAndWhite)

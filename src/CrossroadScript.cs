@@ -56,7 +56,7 @@ public class CrossroadScript : MonoBehaviour {
 
     void Update() {
         // SpawnAllCars sets allCarsSpawned itself, so this loop runs it at most once.
-        while (!allCarsSpawned) {
+        while (spawnCars && !allCarsSpawned) {
             SpawnAllCars();
         }
         

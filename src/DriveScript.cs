@@ -633,9 +633,8 @@ public class DriveScript : MonoBehaviour
             {
                 pos.z += sideZMove * Time.deltaTime * oilSideSpeed;
                 // This is the inverse of the mapping above, so the lane index keeps following the
-                // car while it slides on oil. It uses integer lineCount / 2, so for odd lineCount
-                // it differs from the float version above by half a lane.
-                line = Mathf.RoundToInt(pos.z / lineSize + (lineCount / 2) - 0.5f);
+                // car while it slides on oil.
+                line = Mathf.RoundToInt(pos.z / lineSize + (lineCount / 2f) - 0.5f);
             }
         }
         // Limiting

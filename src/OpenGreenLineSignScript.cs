@@ -6,8 +6,8 @@ public class OpenGreenLineSignScript : MonoBehaviour {
 		GetComponentInParent<Animator> ().SetBool ("open", true);
 	}
 	void OnTriggerExit(Collider other){
-		// Only an enemy car leaving closes the sign, and the collider must have a parent.
-		if (other.transform.parent.CompareTag ("EnemyCar"))
+		// Only an enemy car's child collider leaving closes the sign.
+		if (other.transform.parent && other.transform.parent.CompareTag ("EnemyCar"))
 			GetComponentInParent<Animator> ().SetBool ("open", false);
 	}
 }

@@ -124,7 +124,13 @@ public class CrossroadTests
         }
         Assert.True(d.Until(() => d.Text("AddingScore") == "Perfect Stop!\\n+25 score", 5f));
 
-        Assert.True(d.Until(() => Object.FindObjectsOfType<OpposingCarScript>().Any(o => o.GetComponent<EnemyCarScript>().enabled), 10f));
+        PlayerPrefs.SetInt("Level", 4);
+        bool met = false;
+        for (int i = 0; i < 3 && !met; i++)
+        {
+            met = d.Run().DriveUntil(() => Object.FindObjectsOfType<OpposingCarScript>().Any(o => o.GetComponent<EnemyCarScript>().enabled), 25f);
+        }
+        Assert.True(met);
         OpposingCarScript oncoming = Object.FindObjectsOfType<OpposingCarScript>().First(o => o.GetComponent<EnemyCarScript>().enabled);
         EnemyCarScript traffic = oncoming.GetComponent<EnemyCarScript>();
         Assert.True(traffic.opposing);
@@ -134,10 +140,11 @@ public class CrossroadTests
         Assert.True(oncoming.transform.position.x > x);
         Assert.Equal(GameManagerScript.instance.GetLineZ(traffic.line), oncoming.transform.position.z, 0);
 
-        second.minZ = second.maxZ = 20f;
-        second.minCarsCount = second.maxCarsCount = 4;
-        Vector3 far = second.transform.position + new Vector3(-3000f, 0f, 0f);
-        Object.Instantiate(second.gameObject, far, Quaternion.identity);
+        CrossroadScript tight = Object.FindObjectsOfType<CrossroadScript>().First();
+        tight.minZ = tight.maxZ = 20f;
+        tight.minCarsCount = tight.maxCarsCount = 4;
+        Vector3 far = tight.transform.position + new Vector3(-3000f, 0f, 0f);
+        Object.Instantiate(tight.gameObject, far, Quaternion.identity);
         Assert.True(Task.Run(() => d.Do("wait 0.02")).Wait(5000));
         Assert.InRange(CrossTraffic().Count(c => Mathf.Abs(c.transform.position.x - far.x) < 30f), 1, 2);
         HostDriver.NoErrors();

@@ -67,11 +67,12 @@ public class TrafficTests
         PlayerPrefs.SetFloat("CarStatsInsaneMode", 0.5f);
         d.Run().Drive(2f);
         d.Do("press RightShift", "wait 0.1", "release RightShift");
+        float score = ScoreScript.instance.score;
         EnemyCarScript destroyed = d.SlowCarAhead();
         d.Do("wait 1");
         Assert.False(d.Car.gameOver);
         Assert.True(destroyed.collidedWithPlayer);
-        Assert.Equal(15f, ScoreScript.instance.score);
+        Assert.Equal(score + 15f, ScoreScript.instance.score);
         Assert.Single(Object.FindObjectsOfType<ScoreTextScript>());
         d.SlowCarAhead(true);
         d.Do("wait 1", "click NoThanks", "wait 1.1");
