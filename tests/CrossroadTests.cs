@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
-using System.Threading.Tasks;
+using System.Threading;
 using UnityEngine;
 using Xunit;
 
@@ -145,7 +145,9 @@ public class CrossroadTests
         tight.minCarsCount = tight.maxCarsCount = 4;
         Vector3 far = tight.transform.position + new Vector3(-3000f, 0f, 0f);
         Object.Instantiate(tight.gameObject, far, Quaternion.identity);
-        Assert.True(Task.Run(() => d.Do("wait 0.02")).Wait(5000));
+        Thread frame = new Thread(() => d.Do("wait 0.02")) { IsBackground = true };
+        frame.Start();
+        Assert.True(frame.Join(5000));
         Assert.InRange(CrossTraffic().Count(c => Mathf.Abs(c.transform.position.x - far.x) < 30f), 1, 2);
         HostDriver.NoErrors();
     }
