@@ -37,7 +37,7 @@ public class CrossroadScript : MonoBehaviour {
     void Awake() {
         objectPools = new List<EZObjectPool>();
         foreach (EZObjectPool or in FindObjectsOfType(typeof(EZObjectPool))) {
-            if (!(or).PoolName.Contains("CrossroadTraffic")) { continue; }
+            if (!or.PoolName.Contains("CrossroadTraffic")) { continue; }
             objectPools.Add(or);
         }
     }

@@ -82,7 +82,7 @@ public class GenerateRoadScript : MonoBehaviour {
 		float posX = 1 * factor;
 		float posY = rot * factor;
 		Vector3 posses = new Vector3 (lastRoad.transform.position.x - posX, lastRoad.transform.position.y - posY, 0);
-		var newRoad = (GameObject)Instantiate (nextRoad, posses, nextRoad.transform.rotation);
+		var newRoad = Instantiate (nextRoad, posses, nextRoad.transform.rotation);
 
 		// Blocks near the start, with x above -20, get no enemies.
 		if (newRoad.transform.position.x > -20 && newRoad.GetComponent<SpawnEnemiesOnRoadScript> ()) {

@@ -41,7 +41,7 @@ public class PowerupScript : MonoBehaviour
 			Destroy(t.gameObject);
 		}
 
-		GameObject prefab = (GameObject)Instantiate(prefabs[myPowerup], transform.position + offsets[myPowerup], prefabs[myPowerup].transform.rotation, gameObject.transform);
+		GameObject prefab = Instantiate(prefabs[myPowerup], transform.position + offsets[myPowerup], prefabs[myPowerup].transform.rotation, gameObject.transform);
 		// Re-applies the offset in the parent's local space, so the parent's rotation and scale
 		// also apply to it.
 		prefab.transform.localPosition = offsets[myPowerup];

@@ -219,12 +219,12 @@ public class PowerupsScript : MonoBehaviour
 			}
 
 			if(!error){
-				GameObject obj = (GameObject)Instantiate(prefab, offset, prefab.transform.rotation, ds.gameObject.transform);
+				GameObject obj = Instantiate(prefab, offset, prefab.transform.rotation, ds.gameObject.transform);
 				if(obj.GetComponent<CarPowerupScript>()){
 						obj.GetComponent<CarPowerupScript>().myDuration = duration;
 					}
 
-				GameObject ui = (GameObject)Instantiate(pwrUI, offset, pwrUI.transform.rotation, canvas.transform);
+				GameObject ui = Instantiate(pwrUI, offset, pwrUI.transform.rotation, canvas.transform);
 				ui.transform.SetAsFirstSibling();
 				if(ui.GetComponent<UIPowerupScript>()){
 						ui.GetComponent<UIPowerupScript>().AddDuration(duration);

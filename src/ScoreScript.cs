@@ -158,7 +158,7 @@ public class ScoreScript : MonoBehaviour
 			return;
 
 		//Score add text effect
-		GameObject go = (GameObject)Instantiate(scoreAddTextObject, carPos, scoreAddTextObject.transform.rotation);
+		GameObject go = Instantiate(scoreAddTextObject, carPos, scoreAddTextObject.transform.rotation);
 		go.GetComponent<TextMesh>().text = "+" + (int)(carDestroyedScore * levelScoreMultiplier * myPerfectMultiplier);
 
 		// The cast truncates. For example, 15 × 1.5 × 1 = 22.5 is added as 22.
@@ -181,14 +181,14 @@ public class ScoreScript : MonoBehaviour
 			DriveScript.instance.StartNitro(1);
 			myPerfectMultiplier = 2;
 		} else {
-			DriveScript.instance.StartNitro((float)bonusGateCount / 3f);
+			DriveScript.instance.StartNitro(bonusGateCount / 3f);
 		}
 
-		GameObject go = (GameObject)Instantiate(scoreAddTextObject, gatePos, scoreAddTextObject.transform.rotation);
-		string s = "+" + (int)((bonusGateCount) * levelScoreMultiplier * myPerfectMultiplier);
+		GameObject go = Instantiate(scoreAddTextObject, gatePos, scoreAddTextObject.transform.rotation);
+		string s = "+" + (int)(bonusGateCount * levelScoreMultiplier * myPerfectMultiplier);
 		go.GetComponent<TextMesh>().text = s;
 
-		score += (int)((bonusGateCount) * levelScoreMultiplier * myPerfectMultiplier);
+		score += (int)(bonusGateCount * levelScoreMultiplier * myPerfectMultiplier);
 		UpdateBonusGUI();
 	}
 
@@ -208,7 +208,7 @@ public class ScoreScript : MonoBehaviour
 		bonusGateCount = 0;
 		myPerfectMultiplier = 1;
 
-		GameObject go = (GameObject)Instantiate(scoreAddTextObject, gatePos, scoreAddTextObject.transform.rotation);
+		GameObject go = Instantiate(scoreAddTextObject, gatePos, scoreAddTextObject.transform.rotation);
 		go.GetComponent<TextMesh>().text = "MISSED";
 		go.transform.localScale = Vector3.one * 0.5f;
 

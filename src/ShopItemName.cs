@@ -33,7 +33,7 @@ public class ShopItemName : MonoBehaviour
 		if(progressBar){
 			Vector3 ls = progressBar.transform.localScale;
 			// The bar's x scale is the displayed fraction, for example 1/5 = 0.2.
-			ls.x = (float)lvl / (float)maxLvl;
+			ls.x = (float)lvl / maxLvl;
 			progressBar.transform.localScale = ls;
 		}
 	}

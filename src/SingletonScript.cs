@@ -79,7 +79,7 @@ public class SingletonScript : MonoBehaviour {
     {
         adReason = "revive";
         if (AppLovin.IsIncentInterstitialReady()) {
-            (DriveScript.instance).reviveVideoAvailable = false;
+            DriveScript.instance.reviveVideoAvailable = false;
             AppLovin.ShowRewardedInterstitial();
         } else {
             RewardedFailed();
@@ -124,8 +124,8 @@ public class SingletonScript : MonoBehaviour {
             }
         } else if (adReason == "revive") {
             Debug.Log("Video completed - Offer a reward to the player");
-            (DriveScript.instance).reviveVideoAvailable = false;
-            (DriveScript.instance).RevivePlayer();
+            DriveScript.instance.reviveVideoAvailable = false;
+            DriveScript.instance.RevivePlayer();
             Time.timeScale = 1; //Set time scale back to normal
         }
         // Cleared so that a later event with no pending request matches neither branch.
@@ -138,8 +138,8 @@ public class SingletonScript : MonoBehaviour {
         } else if (adReason == "revive") {
 
             Debug.LogError("Video failed to show");
-            (DriveScript.instance).reviveVideoAvailable = false;
-            (DriveScript.instance).GameOver();
+            DriveScript.instance.reviveVideoAvailable = false;
+            DriveScript.instance.GameOver();
         }
         adReason = string.Empty;
 
