@@ -74,8 +74,7 @@ public class CameraMoveScript : MonoBehaviour {
         // Only x and y follow the car; the camera's z stays where it is.
         pos.x = car.transform.position.x + newRelToCar.x;
         pos.y = car.transform.position.y + newRelToCar.y;
-        Vector3 targetRotVector = Vector3.Lerp(rot, targetRot, adjustSpeed * Time.deltaTime * timeSinceComponentEnabled);
-        rot = targetRotVector;
+        rot = Vector3.Lerp(rot, targetRot, adjustSpeed * Time.deltaTime * timeSinceComponentEnabled);
 
         transform.position = pos;
         transform.eulerAngles = rot;

@@ -14,10 +14,8 @@ public class CrashCarScript : MonoBehaviour {
     void FixedUpdate()
     {
         float terrainAngle = GameManagerScript.instance.GetAngleOfTerrainAtPoint(transform.position);
-        Vector3 vel = rb.velocity;
         // Velocity is set outright to forward speed each step, discarding physics impulses.
-        vel = transform.forward * speed;
-        rb.velocity = vel;
+        rb.velocity = transform.forward * speed;
 
         Vector3 pos = transform.position;
         float wantedY = GameManagerScript.instance.GetPointOnRoad(transform.position).y;

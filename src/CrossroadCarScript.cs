@@ -249,7 +249,7 @@ public class CrossroadCarScript : MonoBehaviour {
 
         GameObject road = gameManagerInstance.GetRoadAtPosition(transform.position);
         // A car that ends up on a road piece with no CrossroadScript is destroyed.
-        if (road && !gameManagerInstance.GetRoadAtPosition(transform.position).GetComponent<CrossroadScript>()) {
+        if (road && !road.GetComponent<CrossroadScript>()) {
             Destroy(gameObject);
         }
     }
@@ -285,14 +285,14 @@ public class CrossroadCarScript : MonoBehaviour {
         //prawa strona
         if (line == lineCount - 1) { canChangeLineR = false; } //jestem w skrajnej linii z prawej
         if (opposing && line == 1) { canChangeLineR = false; }
-        else if (Physics.Raycast(new Vector3(transform.position.x, transform.position.y, transform.position.z) + transform.right * lineSize + transform.forward * (carDetectionLength) + transform.up * 1, -transform.forward, out hitR, carDetectionLength * 2, layerMask)) { canChangeLineR = false; }
+        else if (Physics.Raycast(transform.position + transform.right * lineSize + transform.forward * carDetectionLength + transform.up * 1, -transform.forward, out hitR, carDetectionLength * 2, layerMask)) { canChangeLineR = false; }
         //lewa strona:
 
         RaycastHit hitL = new RaycastHit();
         if (line == 0) { canChangeLineL = false; } //jestem w skrajnej linii z lewej
         // Lane 2 is the leftmost lane for same-direction cars, matching the clamp in LineChanged.
         if (!opposing && line == 2) { canChangeLineL = false; }
-        else if (Physics.Raycast(new Vector3(transform.position.x, transform.position.y, transform.position.z) - transform.right * lineSize + transform.forward * (carDetectionLength) + transform.up * 1, -transform.forward, out hitL, carDetectionLength * 2, layerMask)) { canChangeLineL = false; }
+        else if (Physics.Raycast(transform.position - transform.right * lineSize + transform.forward * carDetectionLength + transform.up * 1, -transform.forward, out hitL, carDetectionLength * 2, layerMask)) { canChangeLineL = false; }
 
         if (canChangeLineL && canChangeLineR && chosenDirection == 0) {
             //co chwile zmienia kierunek :/
@@ -366,10 +366,10 @@ public class CrossroadCarScript : MonoBehaviour {
 
         //change line:
         Gizmos.color = Color.yellow;
-        var pos = new Vector3(transform.position.x, transform.position.y, transform.position.z) + transform.right * lineSize + transform.forward * (carDetectionLength) + transform.up * 1;
+        var pos = transform.position + transform.right * lineSize + transform.forward * carDetectionLength + transform.up * 1;
         Gizmos.DrawLine(pos,
             pos - (transform.forward * (carDetectionLength * 2)));
-        pos = new Vector3(transform.position.x, transform.position.y, transform.position.z) - transform.right * lineSize + transform.forward * (carDetectionLength) + transform.up * 1;
+        pos = transform.position - transform.right * lineSize + transform.forward * carDetectionLength + transform.up * 1;
         Gizmos.DrawLine(pos,
 pos - (transform.forward * (carDetectionLength * 2)));
     }

@@ -125,10 +125,9 @@ public class CrossroadScript : MonoBehaviour {
     void SpawnAllCars() {
         if (allCarsSpawned) { return; }
         for (int i = 0; i < carsCount; i++) {
-            Vector3 pos = transform.position;
             int line = Random.Range(0, lineCount);
 
-            pos = GetRandomPos(line);
+            Vector3 pos = GetRandomPos(line);
             // Z values within 15 units of the crossroad centre are pushed to 15, so cars never
             // spawn inside the junction.
             pos.z = (pos.z < 15 && pos.z > -15) ? 15 : pos.z;

@@ -647,8 +647,7 @@ public class DriveScript : MonoBehaviour
                 Debug.Log("Vyjel ven");
             }
         }
-        float addY = transform.position.y;
-        addY = gameManagerInstance.GetPointOnRoad(transform.position).y + offsetFromRay;
+        float addY = gameManagerInstance.GetPointOnRoad(transform.position).y + offsetFromRay;
         pos.y = Mathf.Lerp(pos.y, addY, offsettingYSpeed * Time.deltaTime);
         transform.position = pos;
 
@@ -963,8 +962,7 @@ public class DriveScript : MonoBehaviour
             bool death = instantPedal;
             if (enemyCS)
             {
-                EnemyCarScript ecs = enemyCS;
-                death &= !ecs.undestroyableCar;
+                death &= !enemyCS.undestroyableCar;
                 // Cars are keyed by the instance ID of their root object, so hits on several
                 // colliders of the same car count once.
                 death |= killedCars.Contains(collision.transform.root.gameObject.GetInstanceID().ToString());

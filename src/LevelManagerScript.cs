@@ -53,10 +53,9 @@ public class LevelManagerScript : MonoBehaviour {
 		return false;
 	}
 	public bool HasScoreForLevel(int level){
-		int level1 = level;
 		int nextMeters = int.MaxValue;
-		if (levels.Count > level1 - 2) {
-			nextMeters = levels [level1 - 2].Meters;
+		if (levels.Count > level - 2) {
+			nextMeters = levels [level - 2].Meters;
 		}
 		float overallMeters = PlayerPrefs.GetFloat ("OverallMetersCheckpoint") + (-DriveScript.instance.transform.position.x);
 		if (overallMeters >= nextMeters) {
@@ -83,8 +82,7 @@ public class LevelManagerScript : MonoBehaviour {
 		for (int i = 0; i < reward; i++) {
 			GameObject unlock = Instantiate (unlockTextPrefab, lvlUpPanel.transform);
 			Vector2 pos = unlock.GetComponent<RectTransform> ().anchoredPosition;
-			int j = i;
-			float setY = j - (reward / 2.0f) + 0.5f;
+			float setY = i - (reward / 2.0f) + 0.5f;
 			setY *= panelDistance;
 			setY += panelMiddleY;
 			pos.y = setY;

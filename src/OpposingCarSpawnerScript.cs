@@ -25,7 +25,7 @@ public class OpposingCarSpawnerScript : MonoBehaviour {
         // The upper bound is exclusive, so line is 2 or 3 and spawnLine is 0.5 or 1.5, giving lane
         // offsets of 1.75 or 5.25 from the block edge.
         var line = Random.Range(2, 4);
-        var spawnLine = (((line - 2) + .5f));
+        var spawnLine = line - 2 + .5f;
         var spawnPosZ = (spawnLine * 3.5f) - (GetComponent<BlokInfoScript>().length / 2f);
         spawnPos.x += spawnPosZ;
 

@@ -70,8 +70,8 @@ public class PlayerShieldScript : MonoBehaviour
 
                 // Keyed by instance ID so a car that triggers several hits lowers the bonus only
                 // once.
-                if (!killedCars.Contains(dstr.gameObject.GetInstanceID().ToString())) {
-                    killedCars.Add(dstr.gameObject.GetInstanceID().ToString());
+                if (!killedCars.Contains(dstr.GetInstanceID().ToString())) {
+                    killedCars.Add(dstr.GetInstanceID().ToString());
                     BonusFillScript.instance.AddValue(-1);
                 }
 

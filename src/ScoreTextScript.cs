@@ -28,11 +28,7 @@ public class ScoreTextScript : MonoBehaviour
 
 		Color col = GetComponent<MeshRenderer>().material.color;
 
-		float a = col.a;
-
-		a = 1 - Mathf.Pow(nowLifeTime / lifeTime, 2);
-
-		col.a = a;
+		col.a = 1 - Mathf.Pow(nowLifeTime / lifeTime, 2);
 		GetComponent<MeshRenderer>().material.color = col;
 
 		if(nowLifeTime >= lifeTime)
