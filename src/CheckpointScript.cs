@@ -11,7 +11,7 @@ public class CheckpointScript : MonoBehaviour {
     int nowC;
     bool play;
     bool firewEnabled;
-    bool enabled;
+    bool activated;
 
 	// Use this for initialization
 	void Start () {
@@ -20,7 +20,7 @@ public class CheckpointScript : MonoBehaviour {
 	
 	// Update is called once per frame
 	void Update () {
-        if (!enabled)
+        if (!activated)
         {
             // Fires once the car is within 25 units of the checkpoint's x.
             if (DriveScript.instance.transform.position.x - 25 < transform.position.x)
@@ -28,7 +28,7 @@ public class CheckpointScript : MonoBehaviour {
                 Camera.main.GetComponent<CameraMoveScript>().enabled = false;
                 ActivateCheckpoint();
 
-                enabled = true;
+                activated = true;
             }
         }
 	    if (play)

@@ -1268,16 +1268,15 @@ public class DriveScript : MonoBehaviour
             {
                 Instantiate(killerExplosionParticles, reviveEnemyCarToDestroyPos, Quaternion.identity);
                 Rigidbody[] rigis = FindObjectsOfType<Rigidbody>();
-                // This local rb hides the player's rb field for the rest of this loop.
-                foreach (Rigidbody rb in rigis)
+                foreach (Rigidbody rigi in rigis)
                 {
-                    if (rb.GetComponent<EnemyCarScript>())
+                    if (rigi.GetComponent<EnemyCarScript>())
                     {
-                        rb.GetComponent<EnemyCarScript>().StartDestroyingCar();
+                        rigi.GetComponent<EnemyCarScript>().StartDestroyingCar();
                     }
-                    rb.isKinematic = false;
-                    rb.AddExplosionForce(100000f, reviveEnemyCarToDestroyPos + Random.insideUnitSphere, 50f, 0.2f, ForceMode.Impulse);
-                    rb.useGravity = true;
+                    rigi.isKinematic = false;
+                    rigi.AddExplosionForce(100000f, reviveEnemyCarToDestroyPos + Random.insideUnitSphere, 50f, 0.2f, ForceMode.Impulse);
+                    rigi.useGravity = true;
                 }
             }
         }

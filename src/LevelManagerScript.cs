@@ -75,14 +75,14 @@ public class LevelManagerScript : MonoBehaviour {
 		float panelMiddleY = (panelY + panelMaxY) / 2;
 
 		// Rewards come first, then unlocks, all in one centred column.
-		int reward = levels [indexReward].Rewards.Count + levels [indexReward].Unlocks.Count;
+		int itemCount = levels [indexReward].Rewards.Count + levels [indexReward].Unlocks.Count;
 
 		int rewardsCount = levels [indexReward].Rewards.Count;
 
-		for (int i = 0; i < reward; i++) {
+		for (int i = 0; i < itemCount; i++) {
 			GameObject unlock = Instantiate (unlockTextPrefab, lvlUpPanel.transform);
 			Vector2 pos = unlock.GetComponent<RectTransform> ().anchoredPosition;
-			float setY = i - (reward / 2.0f) + 0.5f;
+			float setY = i - (itemCount / 2.0f) + 0.5f;
 			setY *= panelDistance;
 			setY += panelMiddleY;
 			pos.y = setY;

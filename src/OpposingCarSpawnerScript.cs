@@ -26,8 +26,8 @@ public class OpposingCarSpawnerScript : MonoBehaviour {
         // offsets of 1.75 or 5.25 from the block edge.
         var line = Random.Range(2, 4);
         var spawnLine = line - 2 + .5f;
-        var spawnPosZ = (spawnLine * 3.5f) - (GetComponent<BlokInfoScript>().length / 2f);
-        spawnPos.x += spawnPosZ;
+        var spawnOffsetX = (spawnLine * 3.5f) - (GetComponent<BlokInfoScript>().length / 2f);
+        spawnPos.x += spawnOffsetX;
 
         var newCar = Instantiate(prefabs[Random.Range(0, prefabs.Length)], spawnPos, Quaternion.identity);
 

@@ -11,8 +11,8 @@ public class PlayerCarModelScript : MonoBehaviour
 	public ParticleSystem nitroParticles;
 
 	float lastTiltMultiplier = 1;
-	float lastX;
-	float lastXChange;
+	float lastPosZ;
+	float lastZChange;
 	public float tiltMultiplier;
 	private Vector3 defRot;
 	public Transform carBody;
@@ -39,7 +39,7 @@ public class PlayerCarModelScript : MonoBehaviour
 	// Start is called before the first frame update
 	void Start() {
 		defRot = carBody.localEulerAngles;
-		lastX = carBody.position.z;
+		lastPosZ = carBody.position.z;
 		lastTiltMultiplier = 1;
 		NitroChange(false);
 		carSelected = PlayerPrefs.GetInt("CarSelected");
@@ -64,10 +64,10 @@ public class PlayerCarModelScript : MonoBehaviour
 	void Update() {
 		if (DriveScript.instance.startedDriving) {
 			var pos = carBody.position;
-			float xPositionChange = pos.z - lastX;
+			float zPositionChange = pos.z - lastPosZ;
 			// A sudden change in the per-frame sideways motion sets the tilt multiplier to 2, and
 			// it then decays to 0.5 before springing back to 1, giving a wobble.
-			if (Mathf.Abs(xPositionChange - lastXChange) > .1f) {
+			if (Mathf.Abs(zPositionChange - lastZChange) > .1f) {
 				lastTiltMultiplier = 2;
 				lastTiltGoingDown = true;
 			}
@@ -90,12 +90,12 @@ public class PlayerCarModelScript : MonoBehaviour
 			if (carModelRot.z > 180) {
 				carModelRot.z -= 360;
 			}
-			carModelRot.z = Mathf.Lerp(carModelRot.z, xPositionChange * tiltMultiplier +
-				(lastTiltMultiplier - 1) * tiltMultiplier * xPositionChange / Mathf.Abs(xPositionChange), Time.deltaTime * 10);
+			carModelRot.z = Mathf.Lerp(carModelRot.z, zPositionChange * tiltMultiplier +
+				(lastTiltMultiplier - 1) * tiltMultiplier * zPositionChange / Mathf.Abs(zPositionChange), Time.deltaTime * 10);
 			if (!float.IsNaN(carModelRot.z))
 				carBody.localEulerAngles = carModelRot;
-			lastX = pos.z;
-			lastXChange = xPositionChange;
+			lastPosZ = pos.z;
+			lastZChange = zPositionChange;
 		}
 		if (lastCarSelected != carSelected) {
 			CarsChanged();
