@@ -36,9 +36,9 @@ public class CrossroadScript : MonoBehaviour {
     bool hackActive;
     void Awake() {
         objectPools = new List<EZObjectPool>();
-        foreach (EZObjectPool or in FindObjectsOfType(typeof(EZObjectPool))) {
-            if (!or.PoolName.Contains("CrossroadTraffic")) { continue; }
-            objectPools.Add(or);
+        foreach (EZObjectPool pool in FindObjectsOfType(typeof(EZObjectPool))) {
+            if (!pool.PoolName.Contains("CrossroadTraffic")) { continue; }
+            objectPools.Add(pool);
         }
     }
 
@@ -148,15 +148,15 @@ public class CrossroadScript : MonoBehaviour {
     }
 
     void SpawnCar(Vector3 pos, int line, int carType) {
-        GameObject temp = Instantiate(enemies[carType], pos, Quaternion.identity);
-        temp.GetComponent<CrossroadCarScript>().line = line;
-        temp.GetComponent<CrossroadCarScript>().minZ = minZ;
-        temp.GetComponent<CrossroadCarScript>().maxZ = maxZ;
+        GameObject car = Instantiate(enemies[carType], pos, Quaternion.identity);
+        car.GetComponent<CrossroadCarScript>().line = line;
+        car.GetComponent<CrossroadCarScript>().minZ = minZ;
+        car.GetComponent<CrossroadCarScript>().maxZ = maxZ;
         // Roughly half the spawned cars are made opposing.
-        temp.GetComponent<CrossroadCarScript>().opposing = Random.Range(0, 2) == 0;
+        car.GetComponent<CrossroadCarScript>().opposing = Random.Range(0, 2) == 0;
         // MyStart runs after line, minZ, maxZ and opposing are set, because it reads them to place
         // the car.
-        temp.GetComponent<CrossroadCarScript>().MyStart();
+        car.GetComponent<CrossroadCarScript>().MyStart();
     }
 
     Vector3 GetRandomPos(int line) {

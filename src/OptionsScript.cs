@@ -43,28 +43,28 @@ public class OptionsScript : MonoBehaviour
 
 	public void ToggleSound() {
 		// A missing key counts as enabled, so sound and vibration default to on.
-		bool enabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
-		enabled = !enabled;
-		soundOn.SetActive(enabled);
-		soundOff.SetActive(!enabled);
-		PlayerPrefs.SetInt("SoundEnabled", enabled ? 1 : 0);
-		Debug.Log(enabled);
+		bool soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
+		soundEnabled = !soundEnabled;
+		soundOn.SetActive(soundEnabled);
+		soundOff.SetActive(!soundEnabled);
+		PlayerPrefs.SetInt("SoundEnabled", soundEnabled ? 1 : 0);
+		Debug.Log(soundEnabled);
 	}
 	public void ToggleVibration() {
-		bool enabled = PlayerPrefs.GetInt("VibrationEnabled", 1) == 1;
-		enabled = !enabled;
-		vibrationOn.SetActive(enabled);
-		vibrationOff.SetActive(!enabled);
-		PlayerPrefs.SetInt("VibrationEnabled", enabled ? 1 : 0);
-		Debug.Log(enabled);
+		bool vibrationEnabled = PlayerPrefs.GetInt("VibrationEnabled", 1) == 1;
+		vibrationEnabled = !vibrationEnabled;
+		vibrationOn.SetActive(vibrationEnabled);
+		vibrationOff.SetActive(!vibrationEnabled);
+		PlayerPrefs.SetInt("VibrationEnabled", vibrationEnabled ? 1 : 0);
+		Debug.Log(vibrationEnabled);
 	}
 	private void LoadSettings() {
-		bool enabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
-		soundOn.SetActive(enabled);
-		soundOff.SetActive(!enabled);
-		bool enabled1 = PlayerPrefs.GetInt("VibrationEnabled", 1) == 1;
-		vibrationOn.SetActive(enabled1);
-		vibrationOff.SetActive(!enabled1);
+		bool soundEnabled = PlayerPrefs.GetInt("SoundEnabled", 1) == 1;
+		soundOn.SetActive(soundEnabled);
+		soundOff.SetActive(!soundEnabled);
+		bool vibrationEnabled = PlayerPrefs.GetInt("VibrationEnabled", 1) == 1;
+		vibrationOn.SetActive(vibrationEnabled);
+		vibrationOff.SetActive(!vibrationEnabled);
 	}
 
 	public void NoAds() {

@@ -249,12 +249,12 @@ public class ShopManagerScript : MonoBehaviour {
         bool unlocked = PlayerPrefs.GetInt("ShopCarUnlocked" + nowCar.ToString()) == 1 || nowCar == 0;
         if (paintCarButton) // if unlocked
         {
-            bool selected = true;
+            bool showPaint = true;
             if (!unlocked)
             {
-                selected = false;
+                showPaint = false;
             }
-            paintCarButton.gameObject.SetActive(selected);
+            paintCarButton.gameObject.SetActive(showPaint);
 
             if (selectedCar != nowCar)
             {
@@ -267,12 +267,12 @@ public class ShopManagerScript : MonoBehaviour {
         }
         if (buyCarButton) // if !unlocked
         {
-            bool b = true;
+            bool showBuy = true;
             if (unlocked)
             {
-                b = false;
+                showBuy = false;
             }
-            buyCarButton.gameObject.SetActive(b);
+            buyCarButton.gameObject.SetActive(showBuy);
 
             buyCarButton.GetComponentInChildren<Text>(true).text = cars[nowCar].carCost.ToString();
             buyCarButton.interactable = cars[nowCar].carCost <= PlayerPrefs.GetInt("Coins");

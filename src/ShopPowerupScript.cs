@@ -99,26 +99,26 @@ public class ShopPowerupScript : MonoBehaviour
     /// </summary>
     public List<int> GetUnlockedPwrs()
 	{
-        List<int> a = new List<int>();
+        List<int> unlockedPwrs = new List<int>();
 
         if(shield.IsUnlocked())
 		{
-            a.Add(0);
+            unlockedPwrs.Add(0);
 		}
         if (battery.IsUnlocked())
         {
-            a.Add(1);
+            unlockedPwrs.Add(1);
         }
         if (magnet.IsUnlocked())
         {
-            a.Add(2);
+            unlockedPwrs.Add(2);
         }
         if (greenLights.IsUnlocked())
         {
-            a.Add(3);
+            unlockedPwrs.Add(3);
         }
 
-        return a;
+        return unlockedPwrs;
 	}
 
     public void DisplayPowerup(string name)
