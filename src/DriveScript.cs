@@ -451,7 +451,7 @@ public class DriveScript : MonoBehaviour
         float localMaxSpeed = 1f;
         maxSpeedMultiplier = Mathf.Lerp(maxSpeedMultiplier, localMaxSpeed, Time.deltaTime * 3f);
         float nitroM = instantPedal ? nitroMultiplier * nitroAmountMultiplier : 1f;
-        nowSpeed = Mathf.Lerp(nowSpeed, nowMaxSpeed * localMaxSpeed * nitroM, ((pedalUp ? accelerationSpeed * (nowSpeed < 10 ? 5 : 1) : slowingSpeed)) * Time.deltaTime);
+        nowSpeed = Mathf.Lerp(nowSpeed, nowMaxSpeed * localMaxSpeed * nitroM, (pedalUp ? accelerationSpeed * (nowSpeed < 10 ? 5 : 1) : slowingSpeed) * Time.deltaTime);
         nowSpeed += accelerationNow * Time.deltaTime * 3;
         // Caps speed at maxSpeed plus the current acceleration and the off-line base speed. Note
         // that maxSpeed is half of totalMaxSpeed, so the acceleration term is what lets the car
@@ -867,7 +867,7 @@ public class DriveScript : MonoBehaviour
         }
 
         // percent was taken before this frame's changes, so the display lags one frame.
-        energyText.text = ((int)(percent * 100)) + "%";
+        energyText.text = (int)(percent * 100) + "%";
         energySlider.value = percent;
         carRecupBarImg.fillAmount = Mathf.Lerp(0, maxRecupBarValue, recuperationPercent);
     }

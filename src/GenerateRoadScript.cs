@@ -98,11 +98,11 @@ public class GenerateRoadScript : MonoBehaviour {
 			if (lastGreenLine == 1 || lastGreenLine == 2) {
 				newLine = newLine + (UnityEngine.Random.Range (0, 3) == 0 
 					? 0
-					: ((-1 + 2 * UnityEngine.Random.Range (0, 2))));
+					: (-1 + 2 * UnityEngine.Random.Range (0, 2)));
 			} else if (lastGreenLine == 0) {
 				newLine = newLine + UnityEngine.Random.Range (0, 2);
 			} else {
-				newLine = newLine + ((UnityEngine.Random.Range (0, 2)) * -1);
+				newLine = newLine + UnityEngine.Random.Range (0, 2) * -1;
 			}
 			if (newLine > 3)
 				newLine = 3;

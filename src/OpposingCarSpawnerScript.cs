@@ -14,7 +14,7 @@ public class OpposingCarSpawnerScript : MonoBehaviour {
 	void Update () {
         // Spawns a car only when the nearest car is more than 30 units past the spawn z, which
         // keeps cars spaced apart.
-        if((GameManagerScript.instance.GetClosestCar(transform.position + new Vector3(0, 0, spawnZ)).transform.position.z > spawnZ + 30))
+        if(GameManagerScript.instance.GetClosestCar(transform.position + new Vector3(0, 0, spawnZ)).transform.position.z > spawnZ + 30)
             SpawnOneCar();
     }
 

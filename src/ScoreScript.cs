@@ -119,7 +119,7 @@ public class ScoreScript : MonoBehaviour
 			return;
 
 		score += scoreAdds[0].Amount;
-		ShowAnimation(scoreAdds[0].Name, (int)(scoreAdds[0].Amount));
+		ShowAnimation(scoreAdds[0].Name, (int)scoreAdds[0].Amount);
 		scoreAdds.RemoveAt(0);
 	}
 
