@@ -13,7 +13,7 @@ public class BonusFillScript : MonoBehaviour
     public GameObject battery;
     public SpriteRenderer batteryFill;
 
-    float defX;
+    float defFillHeight;
     float defBatteryX;
 
     void Awake()
@@ -25,8 +25,7 @@ public class BonusFillScript : MonoBehaviour
     }
     void Start()
     {
-        // defX holds the fill's full height (size.y), which fillValue scales.
-        defX = batteryFill.size.y;
+        defFillHeight = batteryFill.size.y;
         defBatteryX = battery.transform.localPosition.x;
     }
 
@@ -50,7 +49,7 @@ public class BonusFillScript : MonoBehaviour
 
         imgFill.fillAmount = fillValue;
         Vector2 newSize = batteryFill.size;
-        newSize.y = fillValue * defX;
+        newSize.y = fillValue * defFillHeight;
         batteryFill.size = newSize;
 
         // The battery flips to the opposite X side while the car is on negative Z.

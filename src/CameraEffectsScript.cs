@@ -73,10 +73,10 @@ public class CameraEffectsScript : MonoBehaviour {
     public void NitroChanged()
     {
         // Only reacts to a real change, so repeated calls do not reset the offset.
-        bool newB = DriveScript.instance.instantPedal;
-        if (newB == nitroOn)
+        bool newNitroOn = DriveScript.instance.instantPedal;
+        if (newNitroOn == nitroOn)
             return;
-        nitroOn = newB;
+        nitroOn = newNitroOn;
 
 
         if (nitroOn)
