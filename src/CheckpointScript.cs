@@ -63,13 +63,8 @@ public class CheckpointScript : MonoBehaviour {
 
         if (firewEnabled)
         {
-            bool isPlaying = true;
             for (int i = 0; i < fireworks.Length; i++ )
             {
-                // isPlaying is computed but not read.
-                if (fireworks[i].GetComponentInChildren<ParticleSystem>().isPlaying)
-                    isPlaying = false;
-
                 Vector3 fireworkPos = fireworks[i].transform.position;
                 fireworkPos.x = Camera.main.transform.position.x - firewOffsets[i].x;
                 fireworkPos.y = Camera.main.transform.position.y - firewOffsets[i].y;

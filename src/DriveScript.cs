@@ -663,10 +663,6 @@ public class DriveScript : MonoBehaviour
         if (setDeg)
         {
             float calc = 0;
-            if (calc > 180)
-            {
-                calc = calc - 360f;
-            }
             // Euler angles come as 0 to 360, and this folds them to the range -180 to 180 before
             // comparing.
             if (rot.x > 180)

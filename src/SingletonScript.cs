@@ -117,7 +117,6 @@ public class SingletonScript : MonoBehaviour {
             // so 2.9 gives 2 coins. Any other shape grants 20.
             if (words.Length == 3) {
                 double reward = double.Parse(words[1], System.Globalization.CultureInfo.InvariantCulture);
-                string currency = words[2];
                 UnityAdsScript.instance.GetReward((int)reward);
             } else {
                 UnityAdsScript.instance.GetReward(20);
